@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.IO;
+
+public class DeleteRobots : MonoBehaviour {
+
+	void OnClick(){
+		string selectedRobot = PlayerPrefs.GetString("clicked robot");
+		Debug.Log ("Delete " +selectedRobot);
+		PlayerPrefs.DeleteKey (selectedRobot);
+
+		DestroyImmediate (GameObject.Find ("New Game Object"));
+		// "clicked robot" holds "/save NNN" as written by FlowScreen, giving
+		// <persistentDataPath>/save NNN.rf.
+		File.Delete (Application.persistentDataPath + selectedRobot+ ".rf");
+		int i = PlayerPrefs.GetInt ("Number Robots")-1;
+		PlayerPrefs.SetInt ("Number Robots",i);
+
+		int index = 0;
+		// Renames the remaining saves from 000 upward in the order GetFiles returns them, closing
+		// the gap left by the deleted file.
+		foreach (string pathFiles in Directory.GetFiles (Application.persistentDataPath, "*.rf")) {
+			File.Move(pathFiles.ToString(), pathFiles.Replace(pathFiles.ToString(), Application.persistentDataPath+ "/save "+string.Format("{0:000}", index) + ".rf"));
+			index++;
+		}
+
+
+	}
+}
