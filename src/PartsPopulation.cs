@@ -467,7 +467,7 @@ public abstract class Population {
 			transposeRoot /= sum;
 		}
 		GEPChromosome.m_transposeISRatio = transposeIS;
-		GEPChromosome.m_transposeISRatio = transposeRoot;
+		GEPChromosome.m_transposeRootRatio = transposeRoot;
 	}
 	public bool AutoShuffling {
 		get { return m_autoShuffling; }

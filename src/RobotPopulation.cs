@@ -6,7 +6,7 @@ public class RobotPopulation : Population
 {
 	private System.Collections.Generic.List<Population> m_populations;
 	
-	public RobotPopulation(int size, Population.SELECTION_METHOD selectionMethod, int armNumberOfGenes, int armNumberOfProductions)
+	public RobotPopulation(int size, SELECTION_METHOD selectionMethod, int armNumberOfGenes, int armNumberOfProductions)
 	{		
 		// Sizes below 2 throw before any state is set.
 		if (size < 2){
