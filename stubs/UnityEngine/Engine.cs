@@ -351,6 +351,10 @@ namespace UnityEngine
 			if (!more)
 			{
 				c.m_Done = true;
+				// as in Unity, a coroutine waiting for this one goes on in the same frame
+				foreach (Coroutine w in s_Coroutines.ToArray())
+					if (ReferenceEquals(w.m_WaitFor, c) && !w.m_Done && !w.m_Owner.m_Destroyed && w.m_Owner.m_GameObject.activeInHierarchy && w.m_LastFrame != s_FrameCount)
+						Advance(w);
 				return;
 			}
 			object y = c.m_Routine.Current;

@@ -4,6 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
+#pragma warning disable SYSLIB0050 // the serialization flags are how Unity decides what to copy
+
 namespace UnityEngine
 {
 	internal static class Cloner
@@ -88,7 +90,7 @@ namespace UnityEngine
 			List<FieldInfo> list = new List<FieldInfo>();
 			for (Type t = type; t != null && t != typeof(object) && t.Namespace != "UnityEngine"; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && IsSerializable(f.FieldType))
+					if (!f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && IsSerializable(f.FieldType))
 						list.Add(f);
 			s_Fields[type] = fields = list.ToArray();
 			return fields;
@@ -110,7 +112,7 @@ namespace UnityEngine
 		/// <summary>A [Serializable] class or struct of the game's own (not the runtime's, not a delegate).</summary>
 		static bool IsUserSerializable(Type t)
 		{
-			return t.IsSerializable && !t.IsAbstract && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t)
+			return (t.Attributes & TypeAttributes.Serializable) != 0 && !t.IsAbstract && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t)
 				&& t.Assembly != typeof(object).Assembly && !(t.Namespace ?? "").StartsWith("System") && t.Namespace != "UnityEngine";
 		}
 
