@@ -183,8 +183,8 @@ public class BuildFlow : MonoBehaviour
         if(Application.loadedLevel != (int) GameController.Levels.Tutorial)
             m_numberBombs = PlayerPrefs.GetInt("bombs");
         
-        // m_buildGeneration is only compared and reset here, never raised, so this branch depends
-        // on something else setting it to MaxRobotGenerations.
+        // Each generation is counted here, so every MaxRobotGenerations-th one earns a bomb.
+        m_buildGeneration++;
         if(m_buildGeneration == MaxRobotGenerations && Application.loadedLevel != (int) GameController.Levels.Tutorial){
             m_buildGeneration = 0;
             GameObject bomb = GameObject.Find("Bombs");

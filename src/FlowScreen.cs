@@ -152,6 +152,11 @@ public class FlowScreen : MonoBehaviour {
 					break;
 				case MenuScreen.Share:
 					if(TestConnection()){
+						// Captures the screen for Share; Sharing keeps RobotView from saving the robot again.
+						Texture2D screenshot = new Texture2D(Screen.width, Screen.height);
+						screenshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+						RobotViewFlow.s_screenshootBytes = screenshot.EncodeToPNG();
+						PlayerPrefs.SetInt("Sharing", 1);
 						Application.LoadLevel ("Share");
 					}else {
 						StartCoroutine(ModalManager.openModalFailConnection());

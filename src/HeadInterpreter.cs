@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using HierarchyModel;
 
 public partial class HeadInterpreter : MonoBehaviour
 {
@@ -185,14 +184,15 @@ public partial class HeadInterpreter : MonoBehaviour
 
 		int eyeIndex = 0;
 		int nodeIndex = 1;
+		GraphNode eyeNode = new GraphNode();
 		for (; eyeIndex < nEyesTransforms; eyeIndex ++)
 		{
 			for (; nodeIndex < nodes.Count; nodeIndex ++)
 				if (nodes[nodeIndex].m_lead.m_type.m_name == "Eye" || nodes[nodeIndex].m_lead.m_type.m_name == "Pupil")
 				{
-					// nodeIndex is advanced past the matching Eye or Pupil, so the scale and
-					// offset below are read from the node after it.
-					nodeIndex ++;
+					// The matched Eye or Pupil gives the scale and offset below, and nodeIndex
+					// moves past it for the next copy. With no match the last one (or none) is kept.
+					eyeNode = nodes[nodeIndex ++];
 					break;
 				}
 
@@ -206,11 +206,11 @@ public partial class HeadInterpreter : MonoBehaviour
 			Quaternion interpolatedRotation = GetInterpolatedRotation(rotation1, rotation2, symmetricalRotation, t);
 			copy.transform.rotation = interpolatedRotation;
 
-			float offsetY = eyeTemplateSizeY * ExtractOffsetY(nodes[nodeIndex]);
+			float offsetY = eyeTemplateSizeY * ExtractOffsetY(eyeNode);
 			Vector3 interpolatedPosition = GetInterpolatedPosition(position1, position2, position3, t);
 			copy.transform.position = interpolatedPosition + new Vector3(0, offsetY, 0);
 
-			float scale = ExtractScale(nodes[nodeIndex]);
+			float scale = ExtractScale(eyeNode);
 			copy.transform.localScale = new Vector3(scale, scale, 1.0f);
 
 			fullEyesObjects[eyeIndex] = copy;
