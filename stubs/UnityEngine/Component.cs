@@ -22,16 +22,9 @@ namespace UnityEngine
 		public Camera camera { get { return m_GameObject.camera; } }
 		public Animation animation { get { return m_GameObject.animation; } }
 
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			m_GameObject.SendMessage(methodName, value, options);
-		}
-		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, null, options); }
 
 		/// <summary>Copies the engine's own state of source (a component of the same type) for Instantiate.</summary>
 		internal virtual void CopyFrom(Component source) { }

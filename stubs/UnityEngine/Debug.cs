@@ -5,9 +5,9 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static void Log(object message) { Console.WriteLine(message); }
+		public static void Log(object message) { Console.WriteLine(message ?? "Null"); }
 
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
+		public static void LogWarning(object message) { Console.WriteLine("Warning: " + (message ?? "Null")); }
 
 		/// <summary>Printed and counted in Host.ErrorCount.</summary>
 		public static void LogError(object message) { Engine.Error(message == null ? "Null" : message.ToString()); }

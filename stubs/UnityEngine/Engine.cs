@@ -19,7 +19,7 @@ namespace UnityEngine
 		/// <summary>Scripts on scene objects in creation order.</summary>
 		internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-		internal static readonly List<KeyValuePair<Object, double>> s_DestroyQueue = new List<KeyValuePair<Object, double>>();
+		internal static readonly List<Object> s_DestroyQueue = new List<Object>();
 		internal static readonly List<string> s_SceneNames = new List<string>();
 		internal static readonly List<Action> s_SceneBuilds = new List<Action>();
 		internal static readonly Dictionary<string, Object> s_Prefabs = new Dictionary<string, Object>();
@@ -453,15 +453,8 @@ namespace UnityEngine
 		{
 			if (s_DestroyQueue.Count > 0)
 			{
-				List<Object> due = new List<Object>();
-				for (int i = s_DestroyQueue.Count - 1; i >= 0; i--)
-				{
-					if (s_DestroyQueue[i].Value <= s_Time + Epsilon)
-					{
-						due.Insert(0, s_DestroyQueue[i].Key);
-						s_DestroyQueue.RemoveAt(i);
-					}
-				}
+				Object[] due = s_DestroyQueue.ToArray();
+				s_DestroyQueue.Clear();
 				foreach (Object o in due)
 					DestroyNow(o);
 			}

@@ -137,8 +137,6 @@ namespace UnityEngine
 			Engine.SendMessage(this, methodName, value, options);
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, options); }
-
 		/// <summary>
 		/// An active object by name, or by path ("Stage/Slot 0" matches the end of the object's path,
 		/// "/Stage/Slot 0" starts at a root).

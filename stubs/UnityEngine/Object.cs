@@ -17,8 +17,6 @@ namespace UnityEngine
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-
 		/// <summary>A destroyed object equals null, as in Unity.</summary>
 		public static bool operator ==(Object a, Object b)
 		{
@@ -36,7 +34,7 @@ namespace UnityEngine
 				return false;
 			return this == (Object)other;
 		}
-		public override int GetHashCode() { return GetInstanceID(); }
+		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		/// <summary>
@@ -59,12 +57,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>Destroys the object at the end of the frame.</summary>
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
 			if ((object)obj != null)
-				Engine.s_DestroyQueue.Add(new KeyValuePair<Object, double>(obj, Engine.s_Time + t));
+				Engine.s_DestroyQueue.Add(obj);
 		}
 
 		public static void DestroyImmediate(Object obj)

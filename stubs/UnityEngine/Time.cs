@@ -9,9 +9,6 @@ namespace UnityEngine
 		public static float time { get { return (float)Engine.s_Time; } }
 		/// <summary>Fixed 0.02 s per frame.</summary>
 		public static float deltaTime { get { return Engine.DeltaTime; } }
-		public static int frameCount { get { return Engine.s_FrameCount; } }
-		/// <summary>The simulated clock too, so that runs repeat exactly.</summary>
-		public static float realtimeSinceStartup { get { return (float)Engine.s_Time; } }
 	}
 
 	public static class Screen
