@@ -26,11 +26,9 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			name = "";
-			this.format = format;
 			Resize(width, height);
 		}
 
-		public TextureFormat format { get; private set; }
 		public override int width { get { return m_Width; } }
 		public override int height { get { return m_Height; } }
 
