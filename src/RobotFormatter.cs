@@ -15,9 +15,12 @@ public class RobotFormatter : MonoBehaviour
 	{
 		int currRobot = 0;
 		
-		// Files are renumbered in the order they are listed, starting at 000.
-		foreach (string filePath in Directory.GetFiles(Application.persistentDataPath, "*.rf"))
+		// Files are renumbered in name order, starting at 000; a file already so named stays.
+		string[] files = Directory.GetFiles(Application.persistentDataPath, "*.rf");
+		System.Array.Sort(files, System.StringComparer.Ordinal);
+		foreach (string filePath in files)
 		{
+			if (filePath != Application.persistentDataPath + "/save " + string.Format("{0:000}", currRobot) + ".rf")
 			File.Move( filePath.ToString(), filePath.Replace(		// New file name
 				filePath.ToString(),
 				Application.persistentDataPath + "/save " + string.Format("{0:000}", currRobot) + ".rf"));
