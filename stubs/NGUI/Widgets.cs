@@ -54,6 +54,7 @@ public class UITexture : UIWidget
 /// </summary>
 public class UIPanel : UIRect
 {
+	[SerializeField]
 	private float m_alpha = 1f;
 
 	public override float alpha

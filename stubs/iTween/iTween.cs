@@ -245,6 +245,6 @@ public class iTween : MonoBehaviour, IHostPending
 		GameObject target = m_args.ContainsKey("oncompletetarget") ? m_args["oncompletetarget"] as GameObject : gameObject;
 		if (target == null)
 			return;
-		target.SendMessage(method);
+		target.SendMessage(method, null, SendMessageOptions.DontRequireReceiver);
 	}
 }
