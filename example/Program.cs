@@ -110,7 +110,7 @@ public static class Program
 					return;
 				}
 			}
-			target.SendMessage(message);
+			TouchInput.Send(target, message);
 			Host.RunUntilIdle();
 		}
 	}
@@ -139,8 +139,8 @@ public static class Program
 	}
 
 	/// <summary>
-	/// One line per object: name, inactive flag, local position, label text, sprite name, hidden
-	/// renderer and mesh vertex count.
+	/// One line per object: name, inactive flag, local position, label text, sprite name, texture
+	/// size, panel alpha, hidden renderer and mesh vertex count.
 	/// </summary>
 	static void Tree(Transform node, string indent)
 	{
@@ -156,6 +156,12 @@ public static class Program
 		UISprite sprite = obj.GetComponent<UISprite>();
 		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
 			line.Append(" sprite=" + sprite.spriteName);
+		UITexture texture = obj.GetComponent<UITexture>();
+		if (texture != null && texture.mainTexture != null)
+			line.Append(" texture=" + texture.mainTexture.width + "x" + texture.mainTexture.height);
+		UIPanel panel = obj.GetComponent<UIPanel>();
+		if (panel != null)
+			line.Append(" alpha=" + panel.alpha.ToString(CultureInfo.InvariantCulture));
 		Renderer renderer = obj.GetComponent<Renderer>();
 		if (renderer != null && !renderer.enabled)
 			line.Append(" [hidden]");

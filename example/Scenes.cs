@@ -336,7 +336,7 @@ public static class Scenes
 		}
 		GameObject evolving = Node("EvolvingContainer", background, 0f, -300f);
 		for (int i = 1; i <= 8; i++)
-			Node("Gen" + i, evolving, -350f + 100f * i, 0f).tag = "EvolvingNumber";
+			Node("Gen" + i, evolving, -450f + 100f * i, 0f).tag = "EvolvingNumber";
 		evolving.SetActive(false);
 		GameObject loading = Node("LoadingStrip", background, 0f, -350f);
 		TweenScale overlay = Sprite("Overlay", loading, 0f, 0f).AddComponent<TweenScale>();
