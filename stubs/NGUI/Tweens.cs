@@ -32,13 +32,6 @@ public class EventDelegate
 		foreach (EventDelegate del in list.ToArray())
 			del.Execute();
 	}
-
-	public static EventDelegate Add(List<EventDelegate> list, Callback call)
-	{
-		EventDelegate del = new EventDelegate(call);
-		list.Add(del);
-		return del;
-	}
 }
 
 /// <summary>
