@@ -126,11 +126,14 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The dialog text: a UILabel revealed by the TypewriterEffect.
+	/// The dialog text: a UILabel revealed by the TypewriterEffect, starting with the line of key
+	/// (none if null).
 	/// </summary>
-	static GameObject Content(GameObject parent)
+	static GameObject Content(GameObject parent, string key)
 	{
 		GameObject content = Label("Content", parent, 0f, 0f, "");
+		if (key != null)
+			content.AddComponent<SmartLocalize>().key = key;
 		content.AddComponent<TypewriterEffect>();
 		return content;
 	}
@@ -252,7 +255,7 @@ public static class Scenes
 		}
 		Clickable("LeftSwipe", panel, -5f, 0f).AddComponent<Swipe>();
 		Clickable("RightSwipe", panel, 5f, 0f).AddComponent<Swipe>();
-		Content(Node("DialogContainer", panel, 0f, -300f));
+		Content(Node("DialogContainer", panel, 0f, -300f), null);
 		Label("RobotsCount", panel, 0f, 300f, "").AddComponent<RobotFormatter>();
 		Texture("Background", panel, 0f, 0f).AddComponent<ChangeColorBackground>();
 		BackButton(panel, FlowScreen.MenuScreen.Main);
@@ -348,7 +351,7 @@ public static class Scenes
 		GameObject dialog = Node("DialogContainer", panel, 0f, -300f);
 		if (tutorial)
 			Sprite("DialogOverlay", dialog, 0f, 0f);
-		Content(dialog);
+		Content(dialog, tutorial ? "Tutorial2.dialog1" : null);
 
 		if (tutorial)
 		{
@@ -426,7 +429,7 @@ public static class Scenes
 		GameObject overlay = Sprite("DialogOverlay", dialog, 0f, 0f);
 		overlay.AddComponent<UIStretch>();
 		overlay.AddComponent<UIAnchor>();
-		Content(dialog);
+		Content(dialog, "Choose.dialog1");
 		Sprite("MenuOverlay", panel, 0f, 350f);
 		BackButton(panel, FlowScreen.MenuScreen.Build);
 		Label("BackLabel", panel, -400f, 300f, "");
@@ -483,7 +486,7 @@ public static class Scenes
 		Label("BackLabel", panel, -400f, 300f, "");
 		GameObject dialog = Node("DialogContainer", panel, 0f, -300f);
 		Sprite("DialogOverlay", dialog, 0f, 0f);
-		Content(dialog);
+		Content(dialog, null);
 		Sprite("Fluff", Sprite("FluffContainer", panel, -400f, -250f), 0f, 0f);
 
 		Node("Animations", null).AddComponent<PrintAnimations>();
