@@ -24,7 +24,8 @@ public static class Program
 
 	const string Usage = "usage: dotnet run --project example -- <Scene> [step ...]\n" +
 		"  scenes: Intro Main MyRobots Tutorial Tutorial2 Build Choose RobotView Print Trophies Share\n" +
-		"  steps:  Path.Message   send a message (OnClick needs an enabled collider), e.g. \"Stage/Slot 0.OnClick\"\n" +
+		"  steps:  Path.Message   send a message (OnClick needs an active object with an enabled collider),\n" +
+		"                         e.g. \"Stage/Slot 0.OnClick\"\n" +
 		"          wait:N         run N simulated seconds\n" +
 		"          key:Name       press a key (KeyCode name), e.g. key:Escape\n" +
 		"          gui:Label      press an OnGUI button\n" +
@@ -104,9 +105,9 @@ public static class Program
 			if (Array.IndexOf(s_nguiEvents, message) >= 0)
 			{
 				Collider collider = target.GetComponent<Collider>();
-				if (collider == null || !collider.enabled)
+				if (collider == null || !collider.enabled || !target.activeInHierarchy)
 				{
-					Console.WriteLine("  ignored: " + path + " has no enabled collider");
+					Console.WriteLine("  ignored: " + path + " has no enabled collider, or is inactive");
 					return;
 				}
 			}
