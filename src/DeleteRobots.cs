@@ -16,9 +16,12 @@ public class DeleteRobots : MonoBehaviour {
 		PlayerPrefs.SetInt ("Number Robots",i);
 
 		int index = 0;
-		// Renames the remaining saves from 000 upward in the order GetFiles returns them, closing
-		// the gap left by the deleted file.
-		foreach (string pathFiles in Directory.GetFiles (Application.persistentDataPath, "*.rf")) {
+		// Renames the remaining saves from 000 upward in name order, closing the gap left by the
+		// deleted file; a file already so named stays.
+		string[] files = Directory.GetFiles (Application.persistentDataPath, "*.rf");
+		System.Array.Sort (files, System.StringComparer.Ordinal);
+		foreach (string pathFiles in files) {
+			if (pathFiles != Application.persistentDataPath+ "/save "+string.Format("{0:000}", index) + ".rf")
 			File.Move(pathFiles.ToString(), pathFiles.Replace(pathFiles.ToString(), Application.persistentDataPath+ "/save "+string.Format("{0:000}", index) + ".rf"));
 			index++;
 		}
