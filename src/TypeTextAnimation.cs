@@ -34,13 +34,14 @@ public class TypeTextAnimation : MonoBehaviour {
 
 			if (GUILayout.Button(lang.NativeName))
 			{
-				// A language switch clears the label to a space and starts a new typing pass with
-				// the new text.
+				// A language switch clears the label to a space, stops a typing pass still running
+				// and starts a new one with the new text.
 				if(textLavel != null)
 				{
 					textLavel.text = " ";
 					thisLanguageManager.ChangeLanguage(lang.Name);
 					text = thisLanguageManager.GetTextValue ("Intro.01");
+					StopAllCoroutines ();
 					StartCoroutine (FillText (0.1f));
 				}
 			}
