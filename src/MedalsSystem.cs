@@ -150,9 +150,9 @@ public class MedalsSystem : MonoBehaviour
    /// <param name="numberMedal">Number medal.</param>
    public static void SaveMedal(string name, int numberMedal)
     {
-        // "counter" holds the number of the most recently saved medal, not a count. LoadMedals
-        // shows only numbers 1 to counter.
-        PlayerPrefs.SetInt("counter", numberMedal);
+        // "counter" holds the highest medal number saved, so LoadMedals, which shows numbers 1 to
+        // counter, reaches a medal saved before a higher one too.
+        PlayerPrefs.SetInt("counter", Mathf.Max(numberMedal, PlayerPrefs.GetInt("counter")));
         // The key is the medal number as text, for example "3".
         PlayerPrefs.SetString(numberMedal.ToString(), name);
     }
