@@ -50,9 +50,12 @@ namespace UnityEngine
 			return default(T);
 		}
 
+		/// <summary>An object field (e.g. UnityPlayer.currentActivity) comes back as an object named by the field.</summary>
 		public T GetStatic<T>(string fieldName)
 		{
 			Record(m_ClassName + "." + fieldName, null);
+			if (typeof(T) == typeof(AndroidJavaObject))
+				return (T)(object)new AndroidJavaObject(m_ClassName + "." + fieldName);
 			return default(T);
 		}
 
