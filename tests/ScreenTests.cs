@@ -157,7 +157,7 @@ public class ScreenTests
 
 		Tap("MailButton");
 		string mail = AndroidJavaObject.Calls.Single(c => c.StartsWith("com.example.emailsender.MainActivity.launchMail("));
-		Assert.Contains(", " + Application.persistentDataPath + "/model.stl, ", mail);
+		Assert.EndsWith(", " + Application.persistentDataPath + "/model.stl, com.unity3d.player.UnityPlayer.currentActivity)", mail);
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
