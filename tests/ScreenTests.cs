@@ -316,6 +316,7 @@ public class ScreenTests
 			Assert.Equal(locked, GameObject.Find("Background").transform.FindChild("ModalOverlay").gameObject.activeSelf);
 			Assert.All(GameObject.Find("Background").GetComponentsInChildren<Collider>(), c => Assert.Equal(!locked, c.enabled));
 			Assert.Equal(!locked, GameObject.Find("PartsPopulation") != null);
+			Assert.All(GameObject.Find("Background").GetComponentsInChildren<UIWidget>(), w => Assert.True(w.enabled, w.name));
 			Assert.Equal(0, Host.ErrorCount);
 		}
 	}
