@@ -221,6 +221,7 @@ public class BuildTests
 		AutoCompleteText.AutoComplete = false;
 		Play.Load("Tutorial2");
 		Assert.Equal(8, Stage().childCount);
+		Assert.Equal(Text("Tutorial2.dialog1"), Dialog());
 		Assert.False(GameObject.Find("BodyTab").transform.Find("Collider").gameObject.activeSelf);
 
 		for (int step = 2; step <= 4; step++)
