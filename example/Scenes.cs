@@ -500,7 +500,11 @@ public static class Scenes
 		GameObject panel = UiRoot();
 		Node("Stage", panel);
 		Node("Background", panel);
-		BackButton(panel, FlowScreen.MenuScreen.Main);
+		// Only the menu leads here and nothing records that in lastScene, so Back goes to Main
+		// without SetBackButton.
+		GameObject back = Clickable("BackButton", panel, -450f, 300f);
+		back.AddComponent<UISprite>();
+		Flow(back, FlowScreen.MenuScreen.Main);
 	}
 
 	/// <summary>
