@@ -88,7 +88,12 @@ public class ScreenTests
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.Equal(1, PlayerPrefs.GetInt("avoidAnimation"));
 
-		// The menu's cards are locked by the expired demo; the tutorial is entered from its own screen.
+		// The menu's buttons are locked by the expired demo; the screens behind them are loaded as they would be.
+		Play.Load("Trophies");
+		Tap("BackButton");
+		Assert.Equal("Main", Application.loadedLevelName);
+		Assert.Equal(0, PlayerPrefs.GetInt("avoidAnimation"));
+
 		Play.Load("Tutorial");
 		FlowScreen next = GameObject.Find("NextButton").GetComponent<FlowScreen>();
 		next.trigger = FlowScreen.Trigger.OnMouseDown;
