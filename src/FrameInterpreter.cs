@@ -131,7 +131,7 @@ public class FrameInterpreter : MonoBehaviour
 		}		
 		
 		// spawn and dissect arm
-		int armCount = RobotPart.GetNumberOfLeads(nodes, "Torso");
+		int armCount = RobotPart.GetNumberOfLeads(nodes, "Arm");
 		if (armCount==0)
 		{
 			List<Node> modifiers=new List<Node>();
@@ -324,9 +324,7 @@ public class FrameInterpreter : MonoBehaviour
 		limb.parent=robot.transform;
 		limb.name="LeftLeg";
 		limb.localScale=new Vector3(1.0f,1.0f,UniformScale);
-		// Unlike the neck and arms, aPos and aNeg are not passed through
-		// torso.transform.TransformPoint. They are used directly as world positions.
-		limb.position=middle;
+		limb.position=torso.transform.TransformPoint(middle);
 		limb.Translate(-torsoAttach,Space.Self);		
 		
 		// RIGHT LEG
@@ -338,7 +336,7 @@ public class FrameInterpreter : MonoBehaviour
 		limb.parent=robot.transform;
 		limb.name="RightLeg";
 		limb.localScale=new Vector3(1.0f,1.0f,UniformScale);
-		limb.position=middle;
+		limb.position=torso.transform.TransformPoint(middle);
 		limb.Translate(-torsoAttach,Space.Self);	
 	}
 	
