@@ -9,15 +9,13 @@ public class ChangeColorBackground : MonoBehaviour {
 	void Awake() {
 		switch (Application.loadedLevelName){
 			case "Build":
-                // The Color components are floats on a 0..1 scale, so values above 1 are passed as
-                // they stand.
-                GetComponent<UITexture>().color = new Color(255,0,242);
+                GetComponent<UITexture>().color = new Color(255/255f,0,242/255f);
                 break;
             case "MyRobots":
-                GetComponent<UITexture>().color = new Color(225,0,255);
+                GetComponent<UITexture>().color = new Color(225/255f,0,255/255f);
                 break;
             default:
-	            GetComponent<UITexture>().color = new Color(51,0,255);
+	            GetComponent<UITexture>().color = new Color(51/255f,0,255/255f);
                 break;
         }
 	}
