@@ -206,4 +206,189 @@ public class ModelTests
 	}
 
 	#endregion
+
+	#region Job 23
+
+	static UIWidget Widget(string name)
+	{
+		return GameObject.Find(name).GetComponent<UIWidget>();
+	}
+
+	static bool[] Shown(string[] names)
+	{
+		return names.Select(n => Widget(n).enabled).ToArray();
+	}
+
+	static bool[] Robots()
+	{
+		Transform stage = GameObject.Find("Stage").transform;
+		return Enumerable.Range(0, stage.childCount).Select(i => stage.GetChild(i).gameObject.activeSelf).ToArray();
+	}
+
+	[Fact]
+	public void AnimationScriptsHideTheirScreensThenPopThemIn()
+	{
+		Play.Fresh();
+		// Coming forward from the menu, FlowScreen asks for the animation.
+		PlayerPrefs.SetInt("avoidAnimation", 1);
+		Host.LoadScene("Build");
+		Host.Step();
+		string[] bar = { "MenuOverlay", "BackButton", "BackLabel", "Bombs", "MutagenLabel", "AssembleButton", "AssembleLabel" };
+		Assert.All(Shown(bar), Assert.False);
+		Assert.All(Robots(), Assert.False);
+		Vector3 overlay = GameObject.Find("MenuOverlay").transform.localPosition;
+		Host.Run(1.6f);
+		Assert.All(Robots(), Assert.True);
+		Assert.True(Widget("MenuOverlay").enabled);
+		Assert.True(GameObject.Find("MenuOverlay").transform.localPosition.x < overlay.x - 100f);
+		Host.RunUntilIdle();
+		Assert.All(Shown(bar), Assert.True);
+		Assert.Equal(overlay, GameObject.Find("MenuOverlay").transform.localPosition);
+		Assert.Equal(Vector3.one, GameObject.Find("Stage/Slot 0/a/b").transform.localScale);
+
+		Host.LoadScene("Choose");
+		Host.Step();
+		string[] dialog = { "FluffContainer", "Fluff", "DialogOverlay", "Content", "MenuOverlay", "BackButton", "BackLabel" };
+		Assert.All(Shown(dialog), Assert.False);
+		Assert.All(Robots(), Assert.False);
+		Host.RunUntilIdle();
+		Assert.All(Shown(dialog), Assert.True);
+		Assert.All(Robots(), Assert.True);
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
+	[Fact]
+	public void SceneEffectsTintDriftAndSparkle()
+	{
+		Play.Fresh();
+		Play.Load("MyRobots");
+		Assert.Equal(new Color(225f / 255f, 0f, 1f), Widget("Background").color);
+		Play.Load("Build");
+		Assert.Equal(new Color(1f, 0f, 242f / 255f), Widget("Background").color);
+
+		// A cloud crosses to 0.9 of its width past the left edge while it sinks 100, then
+		// restarts from 0.9 of its width on the right, looping at the first pass's speed.
+		GameObject cloud = GameObject.Find("Cloud 0");
+		TweenPosition drift = cloud.GetComponent<TweenPosition>();
+		Assert.Equal(new Vector3(-180f, 100f, 0f), drift.to);
+		Vector3 start = cloud.transform.localPosition;
+		Host.Run(5f);
+		Assert.True(cloud.transform.localPosition.x < start.x - 50f && cloud.transform.localPosition.y < start.y - 10f);
+		cloud.SendMessage("restart");
+		Assert.Equal(new Vector3(180f, 200f, 0f), cloud.transform.localPosition);
+		Assert.Equal(360f / ((180f + 300f) / 20f), drift.duration, 3);
+		Assert.Equal(UITweener.Style.Loop, drift.style);
+
+		// The robot view puts a sparkle on one of the robot's parts other than the head.
+		Play.Load("Choose");
+		foreach (string slot in new[] { "Stage/Slot 1", "Stage/Slot 4" })
+		{
+			TouchInput.Send(GameObject.Find(slot), "OnClick");
+			Host.RunUntilIdle();
+		}
+		GameObject container = GameObject.Find("RobotContainer");
+		for (int i = 0; i < 20 && GameObject.Find("Sparkle(Clone)") == null; i++)
+		{
+			container.SendMessage("Start");
+			Host.RunUntilIdle();
+		}
+		Transform sparkle = GameObject.Find("Sparkle(Clone)").transform;
+		Assert.Equal("Scaled Robot Body", sparkle.parent.parent.name);
+		Assert.NotEqual("Idle_head(Clone)", sparkle.parent.name);
+		Assert.Equal(new Vector3(0f, 0f, -0.25f), sparkle.localPosition);
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
+	[Fact]
+	public void EffectComponentsMoveTurnHideAndSwitch()
+	{
+		Play.Fresh();
+		GameObject panel = new GameObject("Panel");
+
+		// FloatingEffectX sways about y, up to 40 degrees either way.
+		FloatingEffectX floating = new GameObject("Floating").AddComponent<FloatingEffectX>();
+		// MoveLeft slides to its local target over 1.5 s.
+		GameObject mover = new GameObject("Mover");
+		mover.transform.parent = panel.transform;
+		mover.AddComponent<MoveLeft>().to = new Vector3(-300f, 20f, 0f);
+		float widest = 0f;
+		for (int i = 0; i < 500; i++)
+		{
+			Host.Step();
+			Vector3 angles = floating.transform.localEulerAngles;
+			widest = Mathf.Max(widest, Mathf.Min(angles.y, 360f - angles.y));
+			Assert.Equal(0f, angles.x + angles.z);
+			if (i == 37)
+				Assert.InRange(mover.transform.localPosition.x, -299f, -1f);
+		}
+		Assert.InRange(widest, 30f, 40.01f);
+		Assert.Equal(new Vector3(-300f, 20f, 0f), mover.transform.localPosition);
+
+		// SpinWithMouse turns its target by half the drag, against it.
+		SpinWithMouse spin = new GameObject("Spin").AddComponent<SpinWithMouse>();
+		spin.target = new GameObject("Turntable").transform;
+		Host.Step();
+		spin.gameObject.SendMessage("OnDrag", new Vector2(100f, 0f));
+		Assert.Equal(310f, spin.target.localEulerAngles.y, 3);
+		Assert.Equal(UICamera.ClickNotification.None, UICamera.currentTouch.clickNotification);
+
+		// TriggerRender hides everything drawn in what enters it.
+		GameObject visitor = Art.Primitive("Visitor", PrimitiveType.Cube, Vector3.one, null, Vector3.zero);
+		Art.Primitive("Part", PrimitiveType.Sphere, Vector3.one, visitor, Vector3.up);
+		new GameObject("Trigger").AddComponent<TriggerRender>().gameObject.SendMessage("OnTriggerEnter", visitor.GetComponent<Collider>());
+		Assert.All(visitor.GetComponentsInChildren<Renderer>(), r => Assert.False(r.enabled));
+
+		// LoadLabs shows only its tab's screen; SetIndexObject stores its index under its key.
+		LoadLabs labs = new GameObject("Labs").AddComponent<LoadLabs>();
+		labs.labScreen = new[] { new GameObject("Head Lab"), new GameObject("Body Lab"), new GameObject("Torso Lab") };
+		labs.tabs = LoadLabs.TABSCREEN.TS_TORSO;
+		labs.gameObject.SendMessage("OnClick");
+		Assert.Equal(new[] { false, false, true }, labs.labScreen.Select(s => s.activeSelf).ToArray());
+		SetIndexObject index = new GameObject("Index").AddComponent<SetIndexObject>();
+		index.m_keyName = "Head";
+		index.m_index = 7;
+		index.gameObject.SendMessage("OnClick");
+		Assert.Equal(7, PlayerPrefs.GetInt("Head"));
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
+	[Fact]
+	public void HoveringAGenerationFadesTheOthersAndSpreadsItsNodes()
+	{
+		Play.Fresh();
+		GameObject background = new GameObject("Background");
+		GameObject[] containers = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			containers[i] = new GameObject("GenContainer_" + i);
+			containers[i].transform.parent = background.transform;
+			containers[i].AddComponent<UIPanel>();
+		}
+		GameObject button = containers[1];
+		button.AddComponent<BoxCollider>();
+		button.AddComponent<LogGenButton>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject node = new GameObject("Node " + i);
+			node.transform.parent = button.transform;
+			node.transform.localPosition = new Vector3(10f * i, 5f, 0f);
+			new GameObject("Child").transform.parent = node.transform;
+		}
+		Host.Step();
+
+		button.SendMessage("OnHover", true);
+		Assert.Equal(new[] { 0.1f, 1f, 0.1f }, containers.Select(c => c.GetComponent<UIPanel>().alpha).ToArray());
+		Assert.Equal(1.5f * Vector3.one, button.GetComponent<BoxCollider>().size);
+		// Nodes go round a circle of m_rad, each one's children further out on its ray.
+		Near(new Vector3(150f, 0f, 0f), button.transform.GetChild(1).localPosition);
+		Near(new Vector3(112.5f, 0f, 0f), button.transform.GetChild(1).GetChild(0).localPosition);
+
+		button.SendMessage("OnHover", false);
+		Assert.Equal(new[] { 1f, 1f, 1f }, containers.Select(c => c.GetComponent<UIPanel>().alpha).ToArray());
+		Near(Vector3.one, button.GetComponent<BoxCollider>().size);
+		Near(new Vector3(10f, 5f, 0f), button.transform.GetChild(1).localPosition);
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
+	#endregion
 }
