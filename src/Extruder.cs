@@ -93,9 +93,8 @@ public class Extruder : MonoBehaviour
 		
 		m_points = new Vector3[m_segments + 1];
 
-		// The path always comes from a trefoil knot built here; m_path set by ChangePath does not
-		// feed this method.
-		ParametricTrefoilKnot tmp = new ParametricTrefoilKnot(m_pathScale);
+		// The path set by ChangePath, else a trefoil knot.
+		ParametricCurve tmp = m_path != null ? m_path : new ParametricTrefoilKnot(m_pathScale);
 
 		float paramInc = 1.0f / m_segments;
 		float param = 0.0f;
