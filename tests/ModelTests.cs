@@ -109,6 +109,54 @@ public class ModelTests
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
+	[Fact]
+	public void FrameLeadsChooseTheArmsAndLegsHangFromTheScaledTorso()
+	{
+		Play.Fresh();
+		FrameInterpreter frames = Interpreters().GetComponent<FrameInterpreter>();
+		Frame part = new Frame(1);
+		GameObject model;
+
+		// No Arm lead: the default pair, as for every other missing lead. The torso is 1.5 wide
+		// and tall, and the legs start at its bottom, 0.3 either side of the middle.
+		part.m_nodes = Nodes(part, 0.5f, new[] { "Neck" }, new[] { "Torso", "ScaleXY" });
+		frames.Interpretation(part, out model);
+		Transform robot = model.transform.GetChild(0);
+		Assert.NotNull(robot.Find("LeftArm"));
+		Assert.NotNull(robot.Find("RightArm"));
+		Transform torso = robot.Find("Torso");
+		Assert.Equal(1.5f, torso.localScale.x, 4);
+		Near(torso.TransformPoint(new Vector3(-0.2f, -0.6f, 0f)), Point(robot.Find("LeftLeg"), "Torso"));
+		Near(torso.TransformPoint(new Vector3(0.2f, -0.6f, 0f)), Point(robot.Find("RightLeg"), "Torso"));
+
+		// Four Arm leads turn the pair to the front.
+		part.m_nodes = Nodes(part, 0.5f, new[] { "Neck" }, new[] { "Torso" }, new[] { "Arm" }, new[] { "Arm" }, new[] { "Arm" }, new[] { "Arm" });
+		frames.Interpretation(part, out model);
+		Near(new Vector3(0f, 270f, 310f), model.transform.GetChild(0).Find("LeftArm").localEulerAngles);
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
+	[Fact]
+	public void ArmHandTakesTheLastShapeAndOneSizePerSegment()
+	{
+		Play.Fresh();
+		ArmInterpreter arms = Interpreters().GetComponent<ArmInterpreter>();
+		Arm part = new Arm(1);
+		GameObject model;
+
+		part.m_nodes = Nodes(part, 0f, new[] { "Divide", "Sphere" }, new[] { "Hand", "Sphere", "Segment", "Square", "Segment" });
+		arms.Interpretation(part, out model);
+		Transform hand = model.transform.Find("Default Arm(Clone)/Interpreted Hand");
+		Assert.Equal(arms.m_handSquare2.transform.localScale, hand.localScale);
+		Assert.Equal(24, hand.GetComponent<MeshFilter>().sharedMesh.vertexCount);
+
+		// Four segments or more fall back to the plain hand.
+		part.m_nodes = Nodes(part, 0f, new[] { "Hand", "Triangle", "Segment", "Segment", "Segment", "Segment" });
+		arms.Interpretation(part, out model);
+		Assert.Equal(arms.m_handTriangle0.transform.localScale, model.transform.Find("Default Arm(Clone)/Interpreted Hand").localScale);
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
 	#endregion
 
 	#region Job 22
@@ -180,6 +228,21 @@ public class ModelTests
 		for (int i = 0; i < v.Length; i++)
 			Near(0.25f * a[i] + 0.75f * wide.transform.TransformPoint(b[i]), v[i]);
 		Assert.Equal(2.5f, morph.GetWidth(), 3);
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
+	[Fact]
+	public void ExtruderFollowsThePathGivenToIt()
+	{
+		Play.Fresh();
+		Extruder extruder = Enabled<Extruder>(e => { e.m_shapeType = typeof(CircleShape); e.m_sides = 5; e.m_segments = 12; e.m_shapeScale = 0.25f; });
+		ParametricCircle circle = new ParametricCircle(3f);
+		extruder.ChangePath(circle);
+		Vector3[] v = MeshOf(extruder).vertices;
+		Assert.Equal(13 * 6, v.Length);
+		for (int i = 0; i <= 12; i++)
+			for (int j = 0; j <= 5; j++)
+				Assert.Equal(0.25f, (v[i * 6 + j] - circle.GetPoint(i / 12f)).magnitude, 3);
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
