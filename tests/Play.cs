@@ -29,11 +29,11 @@ public static class Play
 	}
 
 	/// <summary>
-	/// Sends a message to the object at that path, as a tap or a callback would, then runs until idle.
+	/// Sends a message to the object at that path from inside a frame, as NGUI delivers a tap, then runs until idle.
 	/// </summary>
-	public static void Send(string path, string message)
+	public static void Send(string path, string message = "OnClick")
 	{
-		GameObject.Find(path).SendMessage(message);
+		TouchInput.Send(GameObject.Find(path), message);
 		Host.RunUntilIdle();
 	}
 }

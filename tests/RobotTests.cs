@@ -14,16 +14,6 @@ using Xunit;
 public class RobotTests
 {
 	/// <summary>
-	/// A tap: NGUI sends OnClick from inside a frame, so a LoadLevel it calls waits for the end
-	/// of that frame.
-	/// </summary>
-	static void Click(string path)
-	{
-		TouchInput.Send(GameObject.Find(path), "OnClick");
-		Host.RunUntilIdle();
-	}
-
-	/// <summary>
 	/// The part model shown in a Choose slot (Slot i/a/b/part).
 	/// </summary>
 	static Transform SlotPart(int i)
@@ -89,8 +79,8 @@ public class RobotTests
 	{
 		Play.Load("Choose");
 		string shape = Shape(SlotPart(head));
-		Click("Stage/Slot " + head);
-		Click("Stage/Slot " + body);
+		Play.Send("Stage/Slot " + head);
+		Play.Send("Stage/Slot " + body);
 		return shape;
 	}
 
@@ -107,13 +97,13 @@ public class RobotTests
 		for (int i = 0; i < 10; i++)
 			Assert.Equal("Head Translation", SlotPart(i).name);
 
-		Click("Stage/Slot 2");
+		Play.Send("Stage/Slot 2");
 		Assert.Equal(2, PlayerPrefs.GetInt("Head"));
 		Assert.Equal("Choose", Application.loadedLevelName);
 		for (int i = 0; i < 10; i++)
 			Assert.Equal("Body Translation", SlotPart(i).name);
 
-		Click("Stage/Slot 7");
+		Play.Send("Stage/Slot 7");
 		Assert.Equal(7, PlayerPrefs.GetInt("Body"));
 		Assert.Equal(6, PlayerPrefs.GetInt("lastScene"));
 		Assert.Equal("RobotView", Application.loadedLevelName);
@@ -126,7 +116,7 @@ public class RobotTests
 		Play.Fresh();
 		Play.Load("Choose");
 		string head = Shape(SlotPart(1));
-		Click("Stage/Slot 1");
+		Play.Send("Stage/Slot 1");
 		string body = Shape(SlotPart(4));
 		TouchInput.Send(GameObject.Find("Stage/Slot 4"), "OnClick");
 		Host.Step();
@@ -180,13 +170,13 @@ public class RobotTests
 		Assert.Equal(heads[1], HeadShape("RightContainer"));
 		Assert.Equal("4 robots", GameObject.Find("RobotsCount").GetComponent<UILabel>().text);
 
-		Click("RightSwipe");
+		Play.Send("RightSwipe");
 		Assert.Equal(0, PlayerPrefs.GetInt("firstRobotOnPage"));
 		Assert.Equal(heads[0], HeadShape("LeftContainer"));
 		Assert.Null(HeadShape("MiddleContainer"));
 		Assert.Null(HeadShape("RightContainer"));
 
-		Click("LeftSwipe");
+		Play.Send("LeftSwipe");
 		Assert.Equal(3, PlayerPrefs.GetInt("firstRobotOnPage"));
 		Assert.Equal(heads[3], HeadShape("LeftContainer"));
 		Assert.Equal(heads[1], HeadShape("RightContainer"));
@@ -205,10 +195,10 @@ public class RobotTests
 		Assert.Equal(new Vector3(-2.1f, 1f, 0f), GameObject.Find("Stage/Slot 0").transform.localPosition);
 		Assert.Equal(new Vector3(3.9f, -1f, 0f), GameObject.Find("Stage/Slot 7").transform.localPosition);
 
-		Click("Stage/Slot 7");
+		Play.Send("Stage/Slot 7");
 		Assert.Equal("Body Translation", SlotPart(7).name);
 		Assert.Equal(new Vector3(3.9f, 1.1f, 0f), GameObject.Find("Stage/Slot 3").transform.localPosition);
-		Click("Stage/Slot 0");
+		Play.Send("Stage/Slot 0");
 		Assert.Equal("RobotView", Application.loadedLevelName);
 		Assert.Equal(new[] { "save 000.rf" }, Saves());
 		Assert.Equal(0, Host.ErrorCount);
@@ -242,7 +232,7 @@ public class RobotTests
 		PlayerPrefs.SetInt("lastScene", 1);
 		PlayerPrefs.SetInt("avoidAnimation", 1);
 		Play.Load("MyRobots");
-		Click("MiddleContainer");
+		Play.Send("MiddleContainer");
 
 		Assert.Equal("RobotView", Application.loadedLevelName);
 		Assert.Equal("/save 002", PlayerPrefs.GetString("clicked robot"));
@@ -263,9 +253,9 @@ public class RobotTests
 
 		PlayerPrefs.SetInt("lastScene", 1);
 		Play.Load("MyRobots");
-		Click("MiddleContainer");
+		Play.Send("MiddleContainer");
 		Assert.Equal("/save 001", PlayerPrefs.GetString("clicked robot"));
-		Click("DeleteButton");
+		Play.Send("DeleteButton");
 
 		Assert.Equal(new[] { "save 000.rf", "save 001.rf" }, Saves());
 		Assert.Equal(first, File.ReadAllBytes(folder + "/save 000.rf"));
@@ -280,20 +270,20 @@ public class RobotTests
 		Play.Fresh();
 		MakeRobot(1, 4);
 
-		Click("ShareButton");
+		Play.Send("ShareButton");
 		Assert.Equal("Share", Application.loadedLevelName);
 		Texture picture = GameObject.Find("Picture").GetComponent<UITexture>().mainTexture;
 		Assert.Equal(Screen.width, picture.width);
 		Assert.Equal(Screen.height, picture.height);
 
-		Click("CancelButton");
+		Play.Send("CancelButton");
 		Assert.Equal("RobotView", Application.loadedLevelName);
 		Assert.Equal(new[] { "save 000.rf" }, Saves());
 		Assert.Equal(0, PlayerPrefs.GetInt("Sharing"));
 		Assert.NotNull(Below(GameObject.Find("RobotContainer").transform, "Head Translation"));
 
 		Host.SetReachability(NetworkReachability.NotReachable);
-		Click("ShareButton");
+		Play.Send("ShareButton");
 		Assert.Equal("RobotView", Application.loadedLevelName);
 		GameObject fail = GameObject.Find("FakeBackground/PopupMessage");
 		Assert.NotNull(fail);

@@ -37,15 +37,6 @@ public class ScreenTests
 		}
 	}
 
-	/// <summary>
-	/// A touch, delivered inside a frame as NGUI does, then the loop runs until idle.
-	/// </summary>
-	static void Tap(string path, string message = "OnClick")
-	{
-		TouchInput.Send(GameObject.Find(path), message);
-		Host.RunUntilIdle();
-	}
-
 	static void Press(string label)
 	{
 		Host.PressButton(label);
@@ -84,34 +75,34 @@ public class ScreenTests
 	{
 		Play.Fresh();
 		Play.Load("Intro");
-		Tap("StartButton");
+		Play.Send("StartButton");
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.Equal(1, PlayerPrefs.GetInt("avoidAnimation"));
 
 		// The menu's buttons are locked by the expired demo; the screens behind them are loaded as they would be.
 		Play.Load("Trophies");
-		Tap("BackButton");
+		Play.Send("BackButton");
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.Equal(0, PlayerPrefs.GetInt("avoidAnimation"));
 
 		Play.Load("Tutorial");
 		FlowScreen next = GameObject.Find("NextButton").GetComponent<FlowScreen>();
 		next.trigger = FlowScreen.Trigger.OnMouseDown;
-		Tap("NextButton", "OnMouseDown");
+		Play.Send("NextButton", "OnMouseDown");
 		Assert.Equal("Tutorial2", Application.loadedLevelName);
 		Assert.Equal(3, PlayerPrefs.GetInt("lastScene"));
 		Assert.Equal(4, PlayerPrefs.GetInt("preLastScene"));
 		Assert.Equal(1, PlayerPrefs.GetInt("tutorial"));
 
 		Play.Load("Build");
-		Tap("AssembleButton");
+		Play.Send("AssembleButton");
 		Assert.Equal("Choose", Application.loadedLevelName);
-		Tap("Stage/Slot 1");
-		Tap("Stage/Slot 4");
+		Play.Send("Stage/Slot 1");
+		Play.Send("Stage/Slot 4");
 		Assert.Equal("RobotView", Application.loadedLevelName);
 		Assert.Equal(FlowScreen.MenuScreen.Choose, GameObject.Find("BackButton").GetComponent<FlowScreen>().nextScreen);
 
-		Tap("BackButton");
+		Play.Send("BackButton");
 		Assert.Equal("Choose", Application.loadedLevelName);
 		Assert.Equal(0, PlayerPrefs.GetInt("avoidAnimation"));
 		Assert.Equal(5, PlayerPrefs.GetInt("lastScene"));
@@ -160,7 +151,7 @@ public class ScreenTests
 		Assert.True(Label("PrintLabel1").enabled);
 		Assert.True(Label("Content").enabled);
 
-		Tap("MailButton");
+		Play.Send("MailButton");
 		string mail = AndroidJavaObject.Calls.Single(c => c.StartsWith("com.example.emailsender.MainActivity.launchMail("));
 		Assert.EndsWith(", " + Application.persistentDataPath + "/model.stl, com.unity3d.player.UnityPlayer.currentActivity)", mail);
 		Assert.Equal(0, Host.ErrorCount);
@@ -181,14 +172,14 @@ public class ScreenTests
 		Assert.Equal("Medal.one", popup.FindChild("MedalName").GetComponent<UILabel>().text);
 		Assert.True(popup.FindChild("Sprite").GetComponent<UISprite>().enabled);
 		Assert.Equal("Medal.one", PlayerPrefs.GetString("1"));
-		Tap("Background/PopupMessage/Buttonpopup/Collider");
+		Play.Send("Background/PopupMessage/Buttonpopup/Collider");
 		Assert.Null(GameObject.Find("PopupMessage"));
 
 		MedalsSystem.PopupMessage("Medal.one", 1);
 		popup = GameObject.Find("Background/PopupMessage").transform;
 		Assert.Equal(LanguageManager.Instance.GetTextValue("Popup.mastered"), popup.FindChild("InfoMessage").GetComponent<UILabel>().text);
 		Assert.False(popup.FindChild("Sprite").GetComponent<UISprite>().enabled);
-		Tap("Background/PopupMessage/Buttonpopup/Collider");
+		Play.Send("Background/PopupMessage/Buttonpopup/Collider");
 		MedalsSystem.PopupMessage("Medal.two", 2);
 
 		Play.Load("Trophies");
@@ -218,7 +209,7 @@ public class ScreenTests
 		close.transform.parent = popup.transform;
 		close.AddComponent<BoxCollider>();
 		close.AddComponent<CloseModal>();
-		Tap("PopupMessage/CloseButton");
+		Play.Send("PopupMessage/CloseButton");
 		Assert.Null(GameObject.Find("PopupMessage"));
 		Assert.NotNull(GameObject.Find("Stage"));
 		Assert.Equal(0, Host.ErrorCount);
@@ -230,16 +221,16 @@ public class ScreenTests
 	{
 		Play.Fresh();
 		Play.Load("Choose");
-		Tap("Stage/Slot 1");
-		Tap("Stage/Slot 4");
+		Play.Send("Stage/Slot 1");
+		Play.Send("Stage/Slot 4");
 		Host.SetReachability(NetworkReachability.NotReachable);
 
-		Tap("ShareButton");
+		Play.Send("ShareButton");
 		Assert.Equal("RobotView", Application.loadedLevelName);
 		GameObject modal = GameObject.Find("FakeBackground/PopupMessage");
 		Assert.Equal(1f, modal.GetComponent<UIPanel>().alpha);
 
-		Tap("FakeBackground/PopupMessage/Buttonpopup/Collider");
+		Play.Send("FakeBackground/PopupMessage/Buttonpopup/Collider");
 		Assert.False(modal.activeSelf);
 		Assert.Equal(0, Host.ErrorCount);
 	}
