@@ -17,11 +17,10 @@ public class DeleteRobots : MonoBehaviour {
 
 		int index = 0;
 		// Renames the remaining saves from 000 upward in name order, closing the gap left by the
-		// deleted file; a file already so named stays.
+		// deleted file.
 		string[] files = Directory.GetFiles (Application.persistentDataPath, "*.rf");
 		System.Array.Sort (files, System.StringComparer.Ordinal);
 		foreach (string pathFiles in files) {
-			if (pathFiles != Application.persistentDataPath+ "/save "+string.Format("{0:000}", index) + ".rf")
 			File.Move(pathFiles.ToString(), pathFiles.Replace(pathFiles.ToString(), Application.persistentDataPath+ "/save "+string.Format("{0:000}", index) + ".rf"));
 			index++;
 		}

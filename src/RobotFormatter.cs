@@ -15,12 +15,11 @@ public class RobotFormatter : MonoBehaviour
 	{
 		int currRobot = 0;
 		
-		// Files are renumbered in name order, starting at 000; a file already so named stays.
+		// Files are renumbered in name order, starting at 000.
 		string[] files = Directory.GetFiles(Application.persistentDataPath, "*.rf");
 		System.Array.Sort(files, System.StringComparer.Ordinal);
 		foreach (string filePath in files)
 		{
-			if (filePath != Application.persistentDataPath + "/save " + string.Format("{0:000}", currRobot) + ".rf")
 			File.Move( filePath.ToString(), filePath.Replace(		// New file name
 				filePath.ToString(),
 				Application.persistentDataPath + "/save " + string.Format("{0:000}", currRobot) + ".rf"));
