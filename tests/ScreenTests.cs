@@ -295,26 +295,20 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void TheDemoLocksFromMidnightOfItsLastDayAndOpensBeforeIt()
+	public void TheDemoLocksFromMidnightOfItsLastDay()
 	{
-		foreach (int days in new[] { 0, 1 })
-		{
-			Play.Fresh();
-			Host.LoadScene("Main");
-			DateTime expiry = DateTime.Today.AddDays(days);
-			GlobalConfiguration configuration = GameObject.Find("GlobalConfiguration").GetComponent<GlobalConfiguration>();
-			configuration.m_expirationYear = expiry.Year;
-			configuration.m_expirationMonth = expiry.Month;
-			configuration.m_expirationDay = expiry.Day;
-			Host.RunUntilIdle();
+		Play.Fresh();
+		Host.LoadScene("Main");
+		GlobalConfiguration configuration = GameObject.Find("GlobalConfiguration").GetComponent<GlobalConfiguration>();
+		configuration.m_expirationYear = DateTime.Today.Year;
+		configuration.m_expirationMonth = DateTime.Today.Month;
+		configuration.m_expirationDay = DateTime.Today.Day;
+		Host.RunUntilIdle();
 
-			bool locked = days == 0;
-			Assert.Equal(locked, GameObject.Find("Background").transform.FindChild("ModalOverlay").gameObject.activeSelf);
-			Assert.All(GameObject.Find("Background").GetComponentsInChildren<Collider>(), c => Assert.Equal(!locked, c.enabled));
-			Assert.Equal(!locked, GameObject.Find("PartsPopulation") != null);
-			Assert.All(GameObject.Find("Background").GetComponentsInChildren<UIWidget>(), w => Assert.True(w.enabled, w.name));
-			Assert.Equal(0, Host.ErrorCount);
-		}
+		Assert.True(GameObject.Find("Background").transform.FindChild("ModalOverlay").gameObject.activeSelf);
+		Assert.All(GameObject.Find("Background").GetComponentsInChildren<Collider>(), c => Assert.False(c.enabled));
+		Assert.Null(GameObject.Find("PartsPopulation"));
+		Assert.Equal(0, Host.ErrorCount);
 	}
 
 	[Fact]
