@@ -249,10 +249,8 @@ public class ModelTests
 	[Fact]
 	public void OutlinesAndCurvesGiveTheirPoints()
 	{
-		Assert.Equal(5, new CircleShape(5).GetPoints().Length);
-		Near(new Vector3(Mathf.Cos(0.8f * Mathf.PI), Mathf.Sin(0.8f * Mathf.PI), 0f), new CircleShape(5).GetPoints()[2]);
-		Assert.Equal(new[] { new Vector2(1f, 0f), new Vector2(0f, 1f), new Vector2(-1f, 0f), new Vector2(0f, -1f) },
-			new QuadShape(9).GetPoints().Select(p => new Vector2(System.MathF.Round(p.x), System.MathF.Round(p.y))).ToArray());
+		// The circle and square outlines are swept by the extruder above; the trebol's largest
+		// coordinate is scaled to 1, its first point on the y axis.
 		Vector2[] trebol = new TrebolShape(40).GetPoints();
 		Assert.Equal(1f, trebol.Max(p => Mathf.Max(p.x, p.y)), 5);
 		Assert.Equal(0f, trebol[0].x, 5);
@@ -342,7 +340,8 @@ public class ModelTests
 		Assert.Equal(360f / ((180f + 300f) / 20f), drift.duration, 3);
 		Assert.Equal(UITweener.Style.Loop, drift.style);
 
-		// The robot view puts a sparkle on one of the robot's parts other than the head.
+		// The robot view puts a sparkle on one of the robot's parts other than the head. A pick
+		// that falls on the head adds nothing, so picks are asked for again until one lands.
 		Play.Load("Choose");
 		foreach (string slot in new[] { "Stage/Slot 1", "Stage/Slot 4" })
 		{
@@ -351,10 +350,7 @@ public class ModelTests
 		}
 		GameObject container = GameObject.Find("RobotContainer");
 		for (int i = 0; i < 20 && GameObject.Find("Sparkle(Clone)") == null; i++)
-		{
-			container.SendMessage("Start");
-			Host.RunUntilIdle();
-		}
+			container.SendMessage("InstantiateFx");
 		Transform sparkle = GameObject.Find("Sparkle(Clone)").transform;
 		Assert.Equal("Scaled Robot Body", sparkle.parent.parent.name);
 		Assert.NotEqual("Idle_head(Clone)", sparkle.parent.name);
