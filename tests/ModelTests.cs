@@ -343,11 +343,8 @@ public class ModelTests
 		// The robot view puts a sparkle on one of the robot's parts other than the head. A pick
 		// that falls on the head adds nothing, so picks are asked for again until one lands.
 		Play.Load("Choose");
-		foreach (string slot in new[] { "Stage/Slot 1", "Stage/Slot 4" })
-		{
-			TouchInput.Send(GameObject.Find(slot), "OnClick");
-			Host.RunUntilIdle();
-		}
+		Play.Send("Stage/Slot 1");
+		Play.Send("Stage/Slot 4");
 		GameObject container = GameObject.Find("RobotContainer");
 		for (int i = 0; i < 20 && GameObject.Find("Sparkle(Clone)") == null; i++)
 			container.SendMessage("InstantiateFx");
