@@ -327,8 +327,7 @@ public static class Scenes
 			drift.from = new Vector3(300f, 200f - 150f * i, 0f);
 			drift.to = new Vector3(-300f, 200f - 150f * i, 0f);
 			drift.duration = 20f;
-			drift.style = UITweener.Style.Loop;
-			cloud.AddComponent<RestartCloud>();
+			drift.onFinished.Add(new EventDelegate(cloud.AddComponent<RestartCloud>().restart));
 		}
 
 		GameObject background = Node("Background", panel);
