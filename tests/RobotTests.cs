@@ -288,6 +288,8 @@ public class RobotTests
 		GameObject fail = GameObject.Find("FakeBackground/PopupMessage");
 		Assert.NotNull(fail);
 		Assert.Equal(1f, fail.GetComponent<UIPanel>().alpha);
+		Play.Send("FakeBackground/PopupMessage/Buttonpopup/Collider");
+		Assert.False(fail.activeSelf);
 		Assert.Equal(0, Host.ErrorCount);
 	}
 

@@ -215,26 +215,6 @@ public class ScreenTests
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
-	// Job 18: the fail modal
-	[Fact]
-	public void ShareWithoutAConnectionOpensTheFailModalAndItsButtonClosesIt()
-	{
-		Play.Fresh();
-		Play.Load("Choose");
-		Play.Send("Stage/Slot 1");
-		Play.Send("Stage/Slot 4");
-		Host.SetReachability(NetworkReachability.NotReachable);
-
-		Play.Send("ShareButton");
-		Assert.Equal("RobotView", Application.loadedLevelName);
-		GameObject modal = GameObject.Find("FakeBackground/PopupMessage");
-		Assert.Equal(1f, modal.GetComponent<UIPanel>().alpha);
-
-		Play.Send("FakeBackground/PopupMessage/Buttonpopup/Collider");
-		Assert.False(modal.activeSelf);
-		Assert.Equal(0, Host.ErrorCount);
-	}
-
 	// Job 19
 	[Fact]
 	public void XPAddsUpAndTheLevelFollowsTheThresholds()
