@@ -28,7 +28,6 @@ namespace UnityEngine
 		internal static readonly HashSet<string> s_PendingButtons = new HashSet<string>();
 		internal static readonly HashSet<string> s_FrameButtons = new HashSet<string>();
 		internal static readonly List<string> s_Errors = new List<string>();
-		internal static int s_ErrorCount;
 		internal static int s_AssetDepth;
 		internal static bool s_BuildingScene;
 		internal static bool s_InFrame;
@@ -46,14 +45,12 @@ namespace UnityEngine
 
 		internal static void Error(string text)
 		{
-			s_ErrorCount++;
 			s_Errors.Add(text);
 			Console.WriteLine("Error: " + text);
 		}
 
 		internal static void Exception(Exception e)
 		{
-			s_ErrorCount++;
 			s_Errors.Add(e.GetType().Name + ": " + e.Message);
 			Console.WriteLine(e.ToString());
 		}
@@ -555,7 +552,6 @@ namespace UnityEngine
 			s_PendingButtons.Clear();
 			s_FrameButtons.Clear();
 			s_Errors.Clear();
-			s_ErrorCount = 0;
 			s_AssetDepth = 0;
 			s_BuildingScene = false;
 			s_InFrame = false;

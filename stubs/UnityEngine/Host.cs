@@ -70,7 +70,7 @@ namespace UnityEngine
 		public static void PressButton(string label) { Engine.s_PendingButtons.Add(label); }
 
 		/// <summary>Debug.LogError/LogException calls plus exceptions caught from messages, callbacks and coroutines.</summary>
-		public static int ErrorCount { get { return Engine.s_ErrorCount; } }
+		public static int ErrorCount { get { return Engine.s_Errors.Count; } }
 
 		public static List<string> Errors { get { return Engine.s_Errors; } }
 
