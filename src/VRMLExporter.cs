@@ -23,7 +23,7 @@ public class VRMLExporter
 		wrl.WriteLine("#VRML V2.0 utf8");
 		foreach (MeshFilter filter in root.GetComponentsInChildren<MeshFilter>())
 		{
-			Mesh mesh = filter.mesh;
+			Mesh mesh = filter.sharedMesh;
 			Renderer renderer = filter.GetComponent<Renderer>();
 			Color color = renderer != null && renderer.material != null ? renderer.material.color : Color.white;
 
