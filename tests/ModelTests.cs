@@ -247,6 +247,31 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void ExtruderSweepsABezierPathThroughItsPoints()
+	{
+		Play.Fresh();
+		Vector3[] points = { new Vector3(0f, 0f, 0f), new Vector3(2f, 0f, 0f), new Vector3(2f, 2f, 0f), new Vector3(4f, 2f, 1f) };
+		ParametricBezierPath path = new ParametricBezierPath(points, false);
+		for (int k = 0; k < 4; k++)
+			Near(points[k], path.GetPoint(k / 3f));
+		// Between the first two points the path bends away from the next one, off the x axis, and
+		// leaves the second point as it came in.
+		Assert.True(path.GetPoint(1f / 6f).y < -0.1f);
+		Near(points[1] - path.GetPoint(1f / 3f - 0.001f), path.GetPoint(1f / 3f + 0.001f) - points[1]);
+		// Closed, the first point's neighbour before it is the last point.
+		Vector3 start = new ParametricBezierPath(points, true).GetPoint(0.001f) - points[0];
+		Assert.True(Vector3.Dot(start.normalized, (points[1] - points[3]).normalized) > 0.999f);
+
+		Extruder extruder = Enabled<Extruder>(e => { e.m_shapeType = typeof(CircleShape); e.m_sides = 5; e.m_segments = 12; e.m_shapeScale = 0.25f; e.m_closedLoop = false; });
+		extruder.ChangePath(path);
+		Vector3[] v = MeshOf(extruder).vertices;
+		for (int i = 0; i <= 12; i++)
+			for (int j = 0; j <= 5; j++)
+				Assert.Equal(0.25f, (v[i * 6 + j] - path.GetPoint(i / 12f)).magnitude, 3);
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
+	[Fact]
 	public void OutlinesAndCurvesGiveTheirPoints()
 	{
 		// The circle and square outlines are swept by the extruder above; the trebol's largest
