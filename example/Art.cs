@@ -102,8 +102,8 @@ public static class Art
 		head.m_ribbet = Primitive("Ribbet", PrimitiveType.Sphere, V(0.06f, 0.06f, 0.06f), null, Vector3.zero);
 
 		head.m_mouthShapes = Repeat(Primitive("Mouth", PrimitiveType.Cube, V(0.4f, 0.08f, 0.05f), null, Vector3.zero), 12);
-		head.m_oneRowTeeth = Repeat(Teeth("Teeth One Row", 1), 18);
-		head.m_twoRowsTeeth = Repeat(Teeth("Teeth Two Rows", 2), 18);
+		head.m_oneRowTeeth = Repeat(Teeth("Teeth One Row", 1), 16);
+		head.m_twoRowsTeeth = Repeat(Teeth("Teeth Two Rows", 2), 16);
 
 		GameObject antennaSphere = Primitive("Antenna Sphere", PrimitiveType.Sphere, V(0.1f, 0.1f, 0.1f), null, Vector3.zero);
 		Primitive("Cylinder", PrimitiveType.Cube, V(0.2f, 0.2f, 3f), antennaSphere, V(0f, 0f, 0f));
@@ -162,13 +162,13 @@ public static class Art
 	}
 
 	/// <summary>
-	/// Teeth: 5 per row (the most a mouth asks for), each with its own renderer.
+	/// Teeth: 3 per row (the most a mouth asks for), each with its own renderer.
 	/// </summary>
 	static GameObject Teeth(string name, int rows)
 	{
 		GameObject teeth = new GameObject(name);
 		for (int row = 0; row < rows; row++)
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < 3; i++)
 				Primitive("Tooth " + row + "-" + i, PrimitiveType.Cube, V(0.05f, 0.05f, 0.03f), teeth, V(-0.12f + 0.06f * i, 0.03f - 0.06f * row, 0f));
 		return teeth;
 	}

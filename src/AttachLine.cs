@@ -121,6 +121,15 @@ public class AttachLine {
 			
 			m_attachPoints.RemoveAt(attachPointsCount-1);			
 		}
+		
+		// Re-add the closing edge from the new last point back to the first, while three or more
+		// points remain.
+		if(attachPointsCount > 3 && m_closeLoop)
+		{
+			float lengthSegment = (m_attachPoints[0].m_offset - m_attachPoints[attachPointsCount-2].m_offset).magnitude;
+			m_totalLenght += lengthSegment;
+			m_segmentLengths.Add(lengthSegment);
+		}
 
 	}
 	

@@ -25,9 +25,10 @@ public class BackButtonAndroid : MonoBehaviour {
 			m_lastScreen.Add (Application.loadedLevel);
 		}
 
-		// Scene 0 never goes back.
-		if (Application.loadedLevel != 0) {
-			if (Input.GetKey (KeyCode.Escape)) {
+		// Scene 0, and a scene with no earlier one in the history, never go back; one press goes
+		// back one step.
+		if (Application.loadedLevel != 0 && m_lastScreen.Count > 1) {
+			if (Input.GetKeyDown (KeyCode.Escape)) {
 				Application.LoadLevel(m_lastScreen[m_lastScreen.Count-2]);
 				m_lastScreen.RemoveAt(m_lastScreen.Count-1);
 			}

@@ -880,15 +880,15 @@ public class BodyInterpreter : MonoBehaviour {
 		torsoT.localPosition = Vector3.zero;
 
 		
-		// The bound is measured after scaling and parenting but before centring, and neck, arm and
-		// leg placement later read these corners, so DoTorso must run before DoNeck, DoArm and
-		// DoLeg.
+		// The bound is measured after scaling and parenting, and neck, arm and leg placement later
+		// read these corners, so DoTorso must run before DoNeck, DoArm and DoLeg.
 		m_torsoBound = new Bound(torso);
 
 
-		// Shifts the torso so its measured centre sits on the robot origin; this moves only the
-		// transform, so m_torsoBound still holds the uncentred corners.
+		// Shifts the torso so its measured centre sits on the robot origin, then measures the
+		// bound again so its corners follow the torso.
 		torsoT.localPosition -= m_torsoBound.GetCenter();
+		m_torsoBound.CalculateBound(torso);
 
 	}
 

@@ -43,9 +43,10 @@ public class Capsule : MonoBehaviour {
 		}
 		
 		// Each hemisphere has (rings+1)*(segments+1) vertices; the seam column is duplicated. For
-		// 8 and 8 that is 2*9*9 = 162. Clearing stops old triangles from indexing past a shorter
-		// vertex array.
-		if(m_vertices == null || m_vertices.Length != 2*(m_rings+1)*(m_segments+1))
+		// 8 and 8 that is 2*9*9 = 162. The index count is checked too, since swapping rings and
+		// segments keeps the vertex count. Clearing stops old triangles from indexing past a
+		// shorter vertex array.
+		if(m_vertices == null || m_vertices.Length != 2*(m_rings+1)*(m_segments+1) || m_indexes.Length != 6*(2*m_rings*m_segments+m_segments))
 		{
 			
 			m_vertices = new Vector3[2*(m_rings+1)*(m_segments+1)];

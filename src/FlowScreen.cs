@@ -31,8 +31,8 @@ public class FlowScreen : MonoBehaviour {
 		// A disabled component ignores clicks; ChooseFlow relies on this for its slots.
 		if (this.enabled && trigger == Trigger.OnClick) {
 			if(card){
-				// Integer Random.Range excludes the upper bound, so only indices 0–2 are picked.
-				transform.parent.audio.PlayOneShot(Resources.Load(sound[Random.Range(0,3)]) as AudioClip, 1); 
+				// Integer Random.Range excludes the upper bound, so any of the four sounds is picked.
+				transform.parent.audio.PlayOneShot(Resources.Load(sound[Random.Range(0,4)]) as AudioClip, 1); 
 				iTween.ScaleTo(gameObject.transform.parent.gameObject, new Vector3(1.1f, 1.1f,1.1f), 0.5f);
 			}
 

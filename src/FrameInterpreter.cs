@@ -599,7 +599,12 @@ public class FrameInterpreter : MonoBehaviour
 				
 				newArms.Translate(-1.2f*offset,0,0,Space.World);
 				
-			}			
+			}
+			else
+			{
+				// The arm made to measure the fit is not used, so it is destroyed.
+				Destroy(newArms.gameObject);
+			}
 		break;
 		
 		// No arms are built for this pose.

@@ -684,11 +684,10 @@ public partial class HeadInterpreter : MonoBehaviour
 
 						// Adding teeth
 						int nSegments = RobotPart.GetNumberOfModifiers(nodes[i1], "Segment");
-						// Segment counts above 5 clamp to 5, and 4 or 5 become 3. So nSegments is
-						// 0, 1, 2, 3 or 5, and the teeth prefabs must have that many children per
-						// row.
+						// Segment counts above 3 clamp to 3. So nSegments is 0, 1, 2 or 3, and the
+						// teeth prefabs must have that many children per row.
 						if (nSegments > 5)
-							nSegments = 5;
+							nSegments = 3;
 						else if (nSegments > 3)
 							nSegments = 3;
 
@@ -715,8 +714,7 @@ public partial class HeadInterpreter : MonoBehaviour
 						float scaleLogY = eye1i == 0 ? 0.3f : eye1i == 1 ? 0.6f : 1.0f;
 
 						// Teeth index = 8 times the square-head flag, plus 4 times
-						// round-or-straight, plus nSegments. With nSegments at 5 this reaches into
-						// the next block.
+						// round-or-straight, plus nSegments, which stays inside its block of 4.
 						int tIndex = 8 * headCase + bunabunu * 4 + nSegments;
 
 						GameObject teethGO;
@@ -1011,9 +1009,9 @@ public partial class HeadInterpreter : MonoBehaviour
 
 			if (modifiers[j].m_type.m_name == "Segment" || j == modifiers.Count - 1)
 			{
-				// If there is no Sphere or Triangle weight, the shape falls back to a sphere so
-				// that the weights can be normalised. Square weight alone does not prevent this.
-				if (yeah + yeah + yeah2 == 0)
+				// If there is no shape weight at all, the shape falls back to a sphere so that the
+				// weights can be normalised.
+				if (noEars + yeah + yeah2 == 0)
 					yeah = 1;
 					
 				GameObject sphere = new GameObject("Ear");

@@ -94,6 +94,9 @@ public class LogGenButton : MonoBehaviour
 		if (isOver)
 		{
 			GetComponent<BoxCollider>().size *= 1.5f;
+			// Each hover records the positions afresh, so the hover-out restores these ones.
+			m_oldPosition.Clear();
+			m_oldScale.Clear();
 		}
 		else
 		{

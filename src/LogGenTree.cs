@@ -82,8 +82,8 @@ public class LogGenTree : MonoBehaviour
 		// Containers step 120 units right from -250. Example: counter 0 gives -250, and counter 3
 		// gives 110.
 		clone.transform.localPosition = new Vector3(-250f + 120f * counter, height, 0f);
-		// The collider centre takes the same values as the container position.
-		clone.GetComponent<BoxCollider>().center = new Vector3(-250f + 120f * counter, height, 0f);
+		// The collider centre is local to the container, so it sits on the container's origin.
+		clone.GetComponent<BoxCollider>().center = Vector3.zero;
 		// Records where this container now sits.
 		pivot = clone.transform.localPosition;
 	}

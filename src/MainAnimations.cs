@@ -75,6 +75,7 @@ public class MainAnimations : MonoBehaviour
         {
             AdMobUnityPlugin.StartAds();
             AdMobUnityPlugin.HideAds();
+            adStarted = true;
         }
 
         // Check overrides for language at the start of the game

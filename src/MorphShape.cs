@@ -179,11 +179,13 @@ public class MorphShape : MonoBehaviour
 
                         otherQuaternion = temp[j].m_shape.transform.rotation * otherQuaternion;
 
-                        // The first point sets the refence for the others quaternions
+                        // The first point sets the refence for the others quaternions, and counts
+                        // with its normalised weight as they do
                         if (firstPoint)
                         {
                             refQuaternion = otherQuaternion;
-                            invQuaternion.Set(otherQuaternion.x, otherQuaternion.y, otherQuaternion.z, otherQuaternion.w);
+                            float f0 = temp[j].m_weight * totalWeights;
+                            invQuaternion.Set(otherQuaternion.x * f0, otherQuaternion.y * f0, otherQuaternion.z * f0, otherQuaternion.w * f0);
                             firstPoint = false;
                         }
                         else
@@ -333,10 +335,9 @@ public class MorphShape : MonoBehaviour
 	
 
 	void OnDisable () {
-		if (Application.isEditor) {
-			GetComponent<MeshFilter>().sharedMesh = null;
-			DestroyImmediate (m_mesh);
-		}
+		// The mesh is released in the editor and in a player alike; OnEnable builds it again.
+		GetComponent<MeshFilter>().sharedMesh = null;
+		DestroyImmediate (m_mesh);
 	}
 
 	/// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Xml;
 
 public class Node
@@ -36,8 +37,8 @@ public class Node
     }
 
     /// <summary>
-    /// Writes parameters as mapped values joined by commas; nodes with no parameters get no
-    /// Parameters attribute.
+    /// Writes parameters as mapped values, with a decimal point whatever the locale, joined by
+    /// commas; nodes with no parameters get no Parameters attribute.
     /// </summary>
     public void ToXml(XmlWriter w)
     {
@@ -49,10 +50,10 @@ public class Node
             string line = String.Empty;
             for (int i = 0; i < m_values.Length - 1; i++)
             {
-                line += GetValue(i).ToString() + ",";
+                line += GetValue(i).ToString(CultureInfo.InvariantCulture) + ",";
             }
 
-            line += GetValue(m_values.Length - 1).ToString();
+            line += GetValue(m_values.Length - 1).ToString(CultureInfo.InvariantCulture);
 
             w.WriteAttributeString("Parameters", line);
         }

@@ -74,8 +74,7 @@ public class NodeFactory
     public void CalculateMaxParameters()
     {
         m_maxParamCount = 0;
-        // Stops before the last registered type, which is left out of the maximum.
-        for(int i = 0; i < m_types.Count - 1; ++i)
+        for(int i = 0; i < m_types.Count; ++i)
         {
             m_maxParamCount = Mathf.Max(m_maxParamCount, m_types[i].ParamNumber);
         }

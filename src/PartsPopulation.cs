@@ -153,13 +153,16 @@ public class PartPopulation : Population {
 			AddObject(mutant);
 		}
 		// 顔に影響のある部分(パーツ番号)を相互に変更
-		Part temp = m_objects[3];
-		m_objects[3] = m_objects[9];
-		m_objects[9] = temp;
-		
-		temp = m_objects[4];
-		m_objects[4] = m_objects[7];
-		m_objects[7] = temp;
+		// The swaps need ten parts; a smaller population keeps its order.
+		if (m_objects.Count > 9) {
+			Part temp = m_objects[3];
+			m_objects[3] = m_objects[9];
+			m_objects[9] = temp;
+			
+			temp = m_objects[4];
+			m_objects[4] = m_objects[7];
+			m_objects[7] = temp;
+		}
 
 		// Protection lasts for one Selection only.
 		m_safeIndexList.Clear();

@@ -26,8 +26,7 @@ public class Tooth
     }
 
     /// <summary>
-    /// The offset counters are zeroed by Initialize, so offsets not touched by a joker keep the
-    /// original's already averaged value.
+    /// Offsets not touched by a joker keep the original's already averaged value.
     /// </summary>
     public Tooth(Tooth original, List<Node> modifiers)
     {
@@ -106,7 +105,8 @@ public class Tooth
     private void OverrideValues(List<Node> modifiers)
     {
         bool lockScaleX = false;
-        m_offsetNodesCounter.Set(0.0f, 0.0f);
+        // The copied offsets count as one value each until a joker-driven offset node replaces them.
+        m_offsetNodesCounter.Set(1.0f, 1.0f);
         bool hasJoker = false;
         bool jokerDefinedShape = false;
         bool jokerDefinedOffsetX = false;
@@ -160,6 +160,7 @@ public class Tooth
                 if(jokerDefinedOffsetX == false)
                 {
                     m_offset.x = 0.0f;
+                    m_offsetNodesCounter.x = 0.0f;
                     jokerDefinedOffsetX = true;
                 }
                 m_offset.x += modifiers[i].GetValue(0);
@@ -170,10 +171,12 @@ public class Tooth
                 if(jokerDefinedOffsetY == false)
                 {
                     m_offset.y = 0.0f;
+                    m_offsetNodesCounter.y = 0.0f;
                     jokerDefinedOffsetY = true;
                 }
                 m_offset.y += modifiers[i].GetValue(0);
                 m_offsetNodesCounter.y++;
+                m_hasOffsetY = true;
             }
             else if (name == "Segment")
             {
@@ -186,8 +189,7 @@ public class Tooth
             }
         }
 
-        // Offsets divide by counts from this pass only; when no joker touched an offset, the count
-        // is zero and it resets to 0.5, dropping the copied value.
+        // Joker-driven offsets are averaged over this pass's nodes; the others divide by one.
         ProcessLoadedValues();
     }
 

@@ -35,7 +35,8 @@ public class Torus : MonoBehaviour {
 		// end so UVs can run from 0 to 1 without wrapping; 8 segments and 8 sides give 9*8 = 72
 		// vertices.
 		int vertexCount = (m_segments+1) * m_sides;
-		if( m_vertices == null || m_vertices.Length != vertexCount ) {
+		// The index count is checked too, and the unserialized buffers may be missing after a reload.
+		if( m_vertices == null || m_vertices.Length != vertexCount || m_indexes == null || m_indexes.Length != 6 * m_segments * m_sides ) {
 			// Two triangles per quad, one quad per segment and side; 8 by 8 gives 128 triangles
 			// and 384 indices.
 			int indexesCount = 2 * m_segments * m_sides;
@@ -137,11 +138,9 @@ public class Torus : MonoBehaviour {
 	}
 
 	void OnDisable() {
-		// Outside the editor the mesh stays alive after disabling.
-		if( Application.isEditor ) {
-			GetComponent<MeshFilter>().mesh = null;
-			DestroyImmediate( m_mesh );
-		}
+		// The mesh is released in the editor and in a player alike; OnEnable builds it again.
+		GetComponent<MeshFilter>().mesh = null;
+		DestroyImmediate( m_mesh );
 	}
 
 	void Reset() {

@@ -25,6 +25,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Object> s_Prefabs = new Dictionary<string, Object>();
 		internal static readonly HashSet<KeyCode> s_PendingKeys = new HashSet<KeyCode>();
 		internal static readonly HashSet<KeyCode> s_FrameKeys = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> s_LastFrameKeys = new HashSet<KeyCode>();
 		internal static readonly HashSet<string> s_PendingButtons = new HashSet<string>();
 		internal static readonly HashSet<string> s_FrameButtons = new HashSet<string>();
 		internal static readonly List<string> s_Errors = new List<string>();
@@ -425,6 +426,8 @@ namespace UnityEngine
 			}
 			finally
 			{
+				s_LastFrameKeys.Clear();
+				s_LastFrameKeys.UnionWith(s_FrameKeys);
 				s_FrameKeys.Clear();
 				s_InFrame = false;
 				s_Time += DeltaTime;
@@ -549,6 +552,7 @@ namespace UnityEngine
 			s_Prefabs.Clear();
 			s_PendingKeys.Clear();
 			s_FrameKeys.Clear();
+			s_LastFrameKeys.Clear();
 			s_PendingButtons.Clear();
 			s_FrameButtons.Clear();
 			s_Errors.Clear();

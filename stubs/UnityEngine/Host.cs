@@ -63,7 +63,7 @@ namespace UnityEngine
 				Engine.Step();
 		}
 
-		/// <summary>Input.GetKeyDown/GetKey give true for key during the next frame only.</summary>
+		/// <summary>Input.GetKeyDown/GetKey give true for key during the next frame only; pressed again before each frame, the key is held.</summary>
 		public static void PressKey(KeyCode key) { Engine.s_PendingKeys.Add(key); }
 
 		/// <summary>GUI.Button/GUILayout.Button with that label give true during the next frame's OnGUI.</summary>

@@ -8,7 +8,8 @@ namespace UnityEngine
 		/// <summary>True during the frame after Host.PressKey(key).</summary>
 		public static bool GetKey(KeyCode key) { return Engine.s_FrameKeys.Contains(key); }
 
-		public static bool GetKeyDown(KeyCode key) { return Engine.s_FrameKeys.Contains(key); }
+		/// <summary>True on the first of the frames a key is held, pressed frame after frame.</summary>
+		public static bool GetKeyDown(KeyCode key) { return Engine.s_FrameKeys.Contains(key) && !Engine.s_LastFrameKeys.Contains(key); }
 	}
 
 	/// <summary>Key codes with Unity's numbers.</summary>
