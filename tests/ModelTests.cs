@@ -133,6 +133,13 @@ public class ModelTests
 		part.m_nodes = Nodes(part, 0.5f, new[] { "Neck" }, new[] { "Torso" }, new[] { "Arm" }, new[] { "Arm" }, new[] { "Arm" }, new[] { "Arm" });
 		frames.Interpretation(part, out model);
 		Near(new Vector3(0f, 270f, 310f), model.transform.GetChild(0).Find("LeftArm").localEulerAngles);
+
+		// Eight ask for four arms, which don't fit this torso: no arm is attached, and none is left over.
+		part.m_nodes = Nodes(part, 0.5f, new[] { new[] { "Neck" }, new[] { "Torso" } }.Concat(Enumerable.Repeat(new[] { "Arm" }, 8)).ToArray());
+		frames.Interpretation(part, out model);
+		Host.Step();
+		Assert.Null(model.transform.GetChild(0).Find("LeftArm"));
+		Assert.Null(GameObject.Find("Frame Arm(Clone)"));
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
@@ -228,6 +235,46 @@ public class ModelTests
 		for (int i = 0; i < v.Length; i++)
 			Near(0.25f * a[i] + 0.75f * wide.transform.TransformPoint(b[i]), v[i]);
 		Assert.Equal(2.5f, morph.GetWidth(), 3);
+
+		// A shared attach point turns by the shapes' weights: equal weights meet halfway.
+		System.Func<float, GameObject> topTurnedBy = yaw => Host.BuildAsset(() =>
+		{
+			GameObject shape = Art.Primitive("Shape", PrimitiveType.Sphere, Vector3.one, null, Vector3.zero);
+			Art.Points(shape, new[] { "Top" }, new[] { Vector3.up }).m_aps.m_data[0].m_localDirection = new Vector3(0f, yaw, 0f);
+			return shape;
+		});
+		GameObject straight = topTurnedBy(0f), turned = topTurnedBy(90f);
+		MorphShape blend = Enabled<MorphShape>(m => m.m_originalShapes = new[] {
+			new MorphShape.OriginalShape { m_shape = straight, m_weight = 1f },
+			new MorphShape.OriginalShape { m_shape = turned, m_weight = 1f } });
+		Assert.Equal(45f, blend.m_aps.Get("Top").m_localDirection.y, 3);
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
+	[Fact]
+	public void MeshBuffersFollowTheirCountsAndACopyBuildsItsOwn()
+	{
+		Play.Fresh();
+
+		// Rings and segments swapped keep the capsule's vertex count, not its triangle count.
+		Capsule capsule = Enabled<Capsule>(c => { c.m_segments = 6; c.m_rings = 4; });
+		capsule.m_segments = 4;
+		capsule.m_rings = 6;
+		capsule.RecalculateMesh();
+		Assert.Equal(6 * (2 * 6 * 4 + 4), MeshOf(capsule).triangles.Length);
+
+		// A copy gets the public vertex array but not the other buffers, and builds them.
+		Torus torus = Enabled<Torus>(t => { t.m_segments = 12; t.m_sides = 6; });
+		Torus torusCopy = ((GameObject)Object.Instantiate(torus.gameObject)).GetComponent<Torus>();
+		Assert.Equal(13 * 6, MeshOf(torusCopy).vertexCount);
+		Assert.Equal(3 * 2 * 12 * 6, MeshOf(torusCopy).triangles.Length);
+
+		Extruder extruder = Enabled<Extruder>(e => { e.m_shapeType = typeof(CircleShape); e.m_sides = 6; e.m_segments = 16; });
+		extruder.gameObject.SetActive(false);
+		Extruder extruderCopy = ((GameObject)Object.Instantiate(extruder.gameObject)).GetComponent<Extruder>();
+		extruderCopy.m_shapeType = typeof(CircleShape);
+		extruderCopy.gameObject.SetActive(true);
+		Assert.Equal(17 * 7, MeshOf(extruderCopy).vertexCount);
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
