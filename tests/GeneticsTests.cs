@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Xml;
 using AForge.Genetic;
 using Xunit;
 
@@ -48,6 +51,54 @@ public class GeneticsTests
 				Assert.Equal(((Gene)genes[2 * r + 1]).m_val, nodes[r].m_values[0]);
 		}
 		Assert.True(nodes.Select(n => n.m_type.m_name).Distinct().Count() > 5);
+	}
+
+	[Fact]
+	public void TheWidestTypeSetsTheRecordAndParametersSaveWithADecimalPoint()
+	{
+		NodeFactory factory = new NodeFactory();
+		factory.CreateNodeType("Sphere").ParamNumber = 1;
+		factory.CreateNodeType("Wide").ParamNumber = 3;
+		factory.CalculateMaxParameters();
+		Assert.Equal(3, factory.GetMaximumParamCount());
+
+		Node node = factory.CreateNode("Wide");
+		node.SetValue(0, 0.5f);
+		node.SetValue(1, 0.25f);
+		node.SetValue(2, 1f);
+		StringWriter text = new StringWriter();
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			using (XmlWriter w = XmlWriter.Create(text))
+				node.ToXml(w);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Contains("Parameters=\"0.5,0.25,1\"", text.ToString());
+	}
+
+	[Fact]
+	public void AToothCopyKeepsItsOffsetsUnlessAJokerSetsThem()
+	{
+		Head head = new Head(1);
+		Func<string, float, Node> node = (name, value) =>
+		{
+			Node n = head.m_factory.CreateNode(name);
+			if (n.m_values.Length > 0)
+				n.SetValue(0, value);
+			return n;
+		};
+		Tooth original = new Tooth(new List<Node> { node("OffsetX", 0.2f) });
+		Assert.Equal(0.2f, original.GetOffsetX(), 5);
+		Assert.Equal(0.5f, original.GetOffsetY(), 5);
+
+		Tooth copy = new Tooth(original, new List<Node> { node("Joker", 0f), node("OffsetY", 0.3f) });
+		Assert.Equal(0.2f, copy.GetOffsetX(), 5);
+		Assert.Equal(0.3f, copy.GetOffsetY(), 5);
 	}
 
 	[Fact]
@@ -111,6 +162,12 @@ public class GeneticsTests
 		Assert.Throws<ArgumentOutOfRangeException>(() => pop[10]);
 		Assert.Contains(p2, parts, ReferenceEqualityComparer.Instance);
 		Assert.Contains(p7, parts, ReferenceEqualityComparer.Instance);
+
+		// A population under ten keeps its size through an epoch.
+		PartPopulation small = new PartPopulation(8, new Head(60), SELECTION_METHOD.RANK);
+		small.RunEpoch();
+		Assert.NotNull(small[7]);
+		Assert.Throws<ArgumentOutOfRangeException>(() => small[8]);
 	}
 
 	[Fact]
