@@ -165,6 +165,32 @@ public class BuildTests
 	}
 
 	[Fact]
+	public void TheNeckStandsOnATorsoWhoseMeshIsOffItsPivot()
+	{
+		Play.Fresh();
+		Play.Load("Build");
+		BodyInterpreter interpreter = Population().m_bodyInterpretationParameters;
+		GameObject offPivot = Host.BuildAsset(() =>
+		{
+			GameObject torso = new GameObject("Off Pivot Torso");
+			Art.Primitive("Shape", PrimitiveType.Cube, Vector3.one, torso, new Vector3(0.5f, 1f, 0f));
+			return torso;
+		});
+		interpreter.m_torsoParts0 = Enumerable.Repeat(offPivot, 16).ToArray();
+
+		GameObject model;
+		interpreter.DefaultInterpretation(out model);
+		Transform body = model.transform.Find("Robot Frame Top Container/Scaled Robot Body");
+		Bound torso = new Bound(body.Find("Torso").gameObject);
+		Vector3 top = torso.GetCenter();
+		top.y = torso.GetMax().y;
+		AttachPointsInterface neck = body.Find("Neck").GetComponent<AttachPointsInterface>();
+		Vector3 foot = neck.transform.TransformPoint(neck.m_aps.m_sortedAPs["Torso"].m_offset);
+		Assert.True((top - foot).magnitude < 1e-4f, "neck at " + foot + ", torso top at " + top);
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
+	[Fact]
 	public void BombMutatesTheCurrentTab()
 	{
 		Play.Fresh();
@@ -268,7 +294,7 @@ public class BuildTests
 	}
 
 	[Fact]
-	public void HeadWithNoEyeLeadOrEndingOnAnEyeBuilds()
+	public void HeadsWithNoEyeLeadEndingOnAnEyeOrWithManyMouthSegmentsBuild()
 	{
 		Play.Fresh();
 		Play.Load("Build");
@@ -288,6 +314,24 @@ public class BuildTests
 		lastEye.m_nodes.Add(eye);
 		interpreter.Interpretation(lastEye, out model);
 		Assert.Contains(model.transform.Find("Head").Cast<Transform>(), t => t.name == "Eye Template(Clone)");
+
+		// A square head (one HeadShapeY lead) with a straight mouth of six Segments takes the
+		// last teeth of its block: one Mouth lead gives two rows of three.
+		Head mouthed = new Head(1);
+		GraphNode shape = new GraphNode();
+		shape.m_lead = mouthed.m_factory.CreateNode("HeadShapeY");
+		GraphNode mouth = new GraphNode();
+		mouth.m_lead = mouthed.m_factory.CreateNode("Mouth");
+		mouth.m_lead.SetValue(0, 0.5f);
+		for (int i = 0; i < 6; i++)
+		{
+			Node segment = mouthed.m_factory.CreateNode("Segment");
+			segment.SetValue(0, 0.5f);
+			mouth.m_modifiers.Add(segment);
+		}
+		mouthed.m_nodes = new List<GraphNode> { new GraphNode(), shape, mouth };
+		interpreter.Interpretation(mouthed, out model);
+		Assert.Equal(6, model.GetComponentsInChildren<Transform>().Single(t => t.name == "Teeth Two Rows(Clone)").childCount);
 		Assert.Equal(0, Host.ErrorCount);
 	}
 }
