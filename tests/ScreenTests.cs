@@ -110,6 +110,25 @@ public class ScreenTests
 		Host.PressKey(KeyCode.Escape);
 		Host.RunUntilIdle();
 		Assert.Equal("RobotView", Application.loadedLevelName);
+
+		// Held over three frames, the key goes back one screen only.
+		for (int frame = 0; frame < 3; frame++)
+		{
+			Host.PressKey(KeyCode.Escape);
+			Host.Step();
+		}
+		Host.RunUntilIdle();
+		Assert.Equal("Choose", Application.loadedLevelName);
+		Assert.Equal(0, Host.ErrorCount);
+
+		// Started in a scene other than the first, there is nothing to go back to.
+		Play.Fresh();
+		Play.Load("Main");
+		new GameObject("Keeper").AddComponent<BackButtonAndroid>();
+		Host.RunUntilIdle();
+		Host.PressKey(KeyCode.Escape);
+		Host.RunUntilIdle();
+		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
