@@ -174,8 +174,8 @@ public class PartPopulation : Population {
 		StayParentToLeft();
 		//remove old generation
 		m_objects.RemoveRange(2, m_generationSize);
-		// Swapping indices 1 and 5 is its own inverse, so this call restores their order. It needs
-		// at least six entries left.
+		// Swapping indices 1 and 5 is its own inverse, so this call restores their order; with
+		// fewer than six entries left neither call swaps.
 		StayParentToLeft();
 	}
 
@@ -240,10 +240,12 @@ public class PartPopulation : Population {
 
 	//アルゴリズム用にパーツ[0]の父母であるパーツ[1][5]の順番を入れ替える
 	public void StayParentToLeft() {
-		// The list must hold at least six entries. Calling this twice leaves the order unchanged.
-		Part Temp = m_objects[1];
-		m_objects[1] = m_objects[5];
-		m_objects[5] = Temp;
+		// A list of under six entries keeps its order. Calling this twice leaves the order unchanged.
+		if (m_objects.Count > 5) {
+			Part Temp = m_objects[1];
+			m_objects[1] = m_objects[5];
+			m_objects[5] = Temp;
+		}
 	}
 
 	/**************************************************************************

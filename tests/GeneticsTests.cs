@@ -163,11 +163,11 @@ public class GeneticsTests
 		Assert.Contains(p2, parts, ReferenceEqualityComparer.Instance);
 		Assert.Contains(p7, parts, ReferenceEqualityComparer.Instance);
 
-		// A population under ten keeps its size through an epoch.
-		PartPopulation small = new PartPopulation(8, new Head(60), SELECTION_METHOD.RANK);
+		// A population under ten, here under six, keeps its size through an epoch.
+		PartPopulation small = new PartPopulation(5, new Head(60), SELECTION_METHOD.RANK);
 		small.RunEpoch();
-		Assert.NotNull(small[7]);
-		Assert.Throws<ArgumentOutOfRangeException>(() => small[8]);
+		Assert.NotNull(small[4]);
+		Assert.Throws<ArgumentOutOfRangeException>(() => small[5]);
 	}
 
 	[Fact]
