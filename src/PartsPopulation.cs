@@ -175,7 +175,7 @@ public class PartPopulation : Population {
 		//remove old generation
 		m_objects.RemoveRange(2, m_generationSize);
 		// Swapping indices 1 and 5 is its own inverse, so this call restores their order; with
-		// fewer than six entries left neither call swaps.
+		// fewer than six entries left it swaps nothing.
 		StayParentToLeft();
 	}
 
