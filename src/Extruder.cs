@@ -76,11 +76,11 @@ public class Extruder : MonoBehaviour
         // 0 to 1; 8 segments and 8 sides give 9*9 = 81 vertices.
         int numberOfVertices = (m_segments + 1) * (m_sides + 1);
 		
+		int numberOfTriangles = 2 * m_segments * m_sides;
+		
 		// Buffers are only reallocated, and the mesh only cleared, when the vertex or triangle
 		// count changes or the unserialized buffers are missing, so meshes of equal size reuse them.
-		if (m_vertices == null || m_vertices.Length != numberOfVertices || m_indexes == null || m_indexes.Length != 6 * m_segments * m_sides) {
-			int numberOfTriangles = 2 * m_segments * m_sides;
-			
+		if (m_vertices == null || m_vertices.Length != numberOfVertices || m_indexes == null || m_indexes.Length != 3 * numberOfTriangles) {
 			m_vertices = new Vector3[numberOfVertices];
 			m_uvs = new Vector2[numberOfVertices];
 			m_normals = new Vector3[numberOfVertices];

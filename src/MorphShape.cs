@@ -179,13 +179,14 @@ public class MorphShape : MonoBehaviour
 
                         otherQuaternion = temp[j].m_shape.transform.rotation * otherQuaternion;
 
+                        float f = temp[j].m_weight * totalWeights;
+
                         // The first point sets the refence for the others quaternions, and counts
                         // with its normalised weight as they do
                         if (firstPoint)
                         {
                             refQuaternion = otherQuaternion;
-                            float f0 = temp[j].m_weight * totalWeights;
-                            invQuaternion.Set(otherQuaternion.x * f0, otherQuaternion.y * f0, otherQuaternion.z * f0, otherQuaternion.w * f0);
+                            invQuaternion.Set(otherQuaternion.x * f, otherQuaternion.y * f, otherQuaternion.z * f, otherQuaternion.w * f);
                             firstPoint = false;
                         }
                         else
@@ -194,8 +195,6 @@ public class MorphShape : MonoBehaviour
                             // hemisphere keeps the linear average from cancelling out.
                             if (!AreQuaternionsClose(otherQuaternion, refQuaternion))
                                 otherQuaternion = InverseSignQuaternion(otherQuaternion);
-                            
-                            float f = temp[j].m_weight * totalWeights;
 
                             invQuaternion.x += otherQuaternion.x * f;
                             invQuaternion.y += otherQuaternion.y * f;

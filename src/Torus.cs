@@ -35,11 +35,11 @@ public class Torus : MonoBehaviour {
 		// end so UVs can run from 0 to 1 without wrapping; 8 segments and 8 sides give 9*8 = 72
 		// vertices.
 		int vertexCount = (m_segments+1) * m_sides;
+		// Two triangles per quad, one quad per segment and side; 8 by 8 gives 128 triangles
+		// and 384 indices.
+		int indexesCount = 2 * m_segments * m_sides;
 		// The index count is checked too, and the unserialized buffers may be missing after a reload.
-		if( m_vertices == null || m_vertices.Length != vertexCount || m_indexes == null || m_indexes.Length != 6 * m_segments * m_sides ) {
-			// Two triangles per quad, one quad per segment and side; 8 by 8 gives 128 triangles
-			// and 384 indices.
-			int indexesCount = 2 * m_segments * m_sides;
+		if( m_vertices == null || m_vertices.Length != vertexCount || m_indexes == null || m_indexes.Length != 3 * indexesCount ) {
 			m_vertices = new Vector3[ vertexCount ];
 			m_uvs = new Vector2[ vertexCount ];
 			m_normals = new Vector3[ vertexCount ];

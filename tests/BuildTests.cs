@@ -318,18 +318,8 @@ public class BuildTests
 		// A square head (one HeadShapeY lead) with a straight mouth of six Segments takes the
 		// last teeth of its block: one Mouth lead gives two rows of three.
 		Head mouthed = new Head(1);
-		GraphNode shape = new GraphNode();
-		shape.m_lead = mouthed.m_factory.CreateNode("HeadShapeY");
-		GraphNode mouth = new GraphNode();
-		mouth.m_lead = mouthed.m_factory.CreateNode("Mouth");
-		mouth.m_lead.SetValue(0, 0.5f);
-		for (int i = 0; i < 6; i++)
-		{
-			Node segment = mouthed.m_factory.CreateNode("Segment");
-			segment.SetValue(0, 0.5f);
-			mouth.m_modifiers.Add(segment);
-		}
-		mouthed.m_nodes = new List<GraphNode> { new GraphNode(), shape, mouth };
+		mouthed.m_nodes = ModelTests.Nodes(mouthed, 0.5f, new[] { "HeadShapeY" }, new[] { "Mouth", "Segment", "Segment", "Segment", "Segment", "Segment", "Segment" });
+		mouthed.m_nodes.Insert(0, new GraphNode());
 		interpreter.Interpretation(mouthed, out model);
 		Assert.Equal(6, model.GetComponentsInChildren<Transform>().Single(t => t.name == "Teeth Two Rows(Clone)").childCount);
 		Assert.Equal(0, Host.ErrorCount);

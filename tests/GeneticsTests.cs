@@ -84,19 +84,13 @@ public class GeneticsTests
 	[Fact]
 	public void AToothCopyKeepsItsOffsetsUnlessAJokerSetsThem()
 	{
+		// The teeth read their mouth's modifiers.
 		Head head = new Head(1);
-		Func<string, float, Node> node = (name, value) =>
-		{
-			Node n = head.m_factory.CreateNode(name);
-			if (n.m_values.Length > 0)
-				n.SetValue(0, value);
-			return n;
-		};
-		Tooth original = new Tooth(new List<Node> { node("OffsetX", 0.2f) });
+		Tooth original = new Tooth(ModelTests.Nodes(head, 0.2f, new[] { "Mouth", "OffsetX" })[0].m_modifiers);
 		Assert.Equal(0.2f, original.GetOffsetX(), 5);
 		Assert.Equal(0.5f, original.GetOffsetY(), 5);
 
-		Tooth copy = new Tooth(original, new List<Node> { node("Joker", 0f), node("OffsetY", 0.3f) });
+		Tooth copy = new Tooth(original, ModelTests.Nodes(head, 0.3f, new[] { "Mouth", "Joker", "OffsetY" })[0].m_modifiers);
 		Assert.Equal(0.2f, copy.GetOffsetX(), 5);
 		Assert.Equal(0.3f, copy.GetOffsetY(), 5);
 	}

@@ -52,7 +52,7 @@ public class ModelTests
 	/// A node list made by the part's own factory: each lead followed by its modifiers, whose one
 	/// parameter (if any) is value.
 	/// </summary>
-	static List<GraphNode> Nodes(RobotPart part, float value, params string[][] leads)
+	internal static List<GraphNode> Nodes(RobotPart part, float value, params string[][] leads)
 	{
 		List<GraphNode> nodes = new List<GraphNode>();
 		foreach (string[] lead in leads)
