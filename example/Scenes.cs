@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The game's scenes and Resources prefabs, as Unity would load them: each scene holds the minimal
-/// objects and components that its scripts look up (see SCENES.md), built in build order.
+/// objects and components that its scripts look up, built in build order.
 /// Register() puts them in the host; tests call Host.Reset() and then Register().
 /// </summary>
 public static class Scenes

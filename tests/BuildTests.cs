@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1-6: the Build and Tutorial2 screens as the start builds them, driven by the game's own messages.
+/// The Build and Tutorial2 screens as the start builds them, driven by the game's own messages.
 /// </summary>
 public class BuildTests
 {

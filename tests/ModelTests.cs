@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 21-23: the frame, arm, leg and torso models, the procedural meshes and the screen effects.
+/// The frame, arm, leg and torso models, the procedural meshes and the screen effects.
 /// </summary>
 public class ModelTests
 {
@@ -71,7 +71,7 @@ public class ModelTests
 		return nodes;
 	}
 
-	#region Job 21
+	#region Frame, arm, leg and torso models
 
 	[Fact]
 	public void FrameArmLegAndTorsoPartsGiveModels()
@@ -166,7 +166,7 @@ public class ModelTests
 
 	#endregion
 
-	#region Job 22
+	#region Procedural meshes, outlines and paths
 
 	/// <summary>
 	/// A component added to an inactive object, given its fields, then enabled, as a caller sets a
@@ -340,7 +340,7 @@ public class ModelTests
 
 	#endregion
 
-	#region Job 23
+	#region Screen animations and effects
 
 	static UIWidget Widget(string name)
 	{

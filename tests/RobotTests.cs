@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 7-11, 15 and 20: choosing, viewing, saving, browsing, opening, deleting, sharing and
+/// Choosing, viewing, saving, browsing, opening, deleting, sharing and
 /// exporting robots, through the start's scenes and the game's own messages.
 /// </summary>
 public class RobotTests

@@ -43,7 +43,6 @@ public class ScreenTests
 		Host.Step();
 	}
 
-	// Job 12
 	[Fact]
 	public void MainMenuTakesTheSystemLanguageLocksTheExpiredDemoAndFillsTheStats()
 	{
@@ -69,7 +68,6 @@ public class ScreenTests
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
-	// Job 13
 	[Fact]
 	public void ScreensLoadWithTheirPrefsAndBackGoesToTheScreenBefore()
 	{
@@ -132,7 +130,6 @@ public class ScreenTests
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
-	// Job 14
 	[Fact]
 	public void IntroTypesItsTextAndALanguageButtonRetypesIt()
 	{
@@ -152,7 +149,6 @@ public class ScreenTests
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
-	// Job 16
 	[Fact]
 	public void PrintOptionsSlideInAndTheMailCarriesTheModelPath()
 	{
@@ -176,7 +172,6 @@ public class ScreenTests
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
-	// Job 17
 	[Fact]
 	public void AMedalPopsUpAndIsSavedARepeatGetsTheGenericMessageAndTheRoomLaysThemOut()
 	{
@@ -211,7 +206,6 @@ public class ScreenTests
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
-	// Job 18
 	[Fact]
 	public void AModalOpensOverAHiddenStageAndClosesAgain()
 	{
@@ -234,7 +228,6 @@ public class ScreenTests
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
-	// Job 19
 	[Fact]
 	public void XPAddsUpAndTheLevelFollowsTheThresholds()
 	{

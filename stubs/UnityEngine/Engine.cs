@@ -37,7 +37,7 @@ namespace UnityEngine
 		internal static double s_Time;
 		internal static int s_FrameCount;
 		internal const float DeltaTime = 0.02f;
-		const double Epsilon = 1e-5;
+		internal const double Epsilon = 1e-5;
 
 		static readonly Dictionary<Type, Dictionary<string, MethodInfo[]>> s_Methods = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
 		static readonly Dictionary<Type, ScriptMessages> s_Messages = new Dictionary<Type, ScriptMessages>();

@@ -49,7 +49,7 @@ namespace UnityEngine
 		/// <summary>Steps (at least once) until nothing is pending or maxSeconds of simulated time have passed.</summary>
 		public static void RunUntilIdle(float maxSeconds = 120f)
 		{
-			double end = Engine.s_Time + maxSeconds - 1e-5;
+			double end = Engine.s_Time + maxSeconds - Engine.Epsilon;
 			do
 				Engine.Step();
 			while (Engine.Pending() && Engine.s_Time < end);
@@ -58,7 +58,7 @@ namespace UnityEngine
 		/// <summary>Steps for that many simulated seconds.</summary>
 		public static void Run(float seconds)
 		{
-			double end = Engine.s_Time + seconds - 1e-5;
+			double end = Engine.s_Time + seconds - Engine.Epsilon;
 			while (Engine.s_Time < end)
 				Engine.Step();
 		}
