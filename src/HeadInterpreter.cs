@@ -307,10 +307,10 @@ public partial class HeadInterpreter : MonoBehaviour
 		}
 
 		// Scaling them
-		Bound bigAssBound = new Bound(fullEyesObjects[0]);
-		Bound bigAssBoundEnd = new Bound(fullEyesObjects[fullEyesObjects.Length - 1]);
-		float minX = bigAssBound.GetMin().x;
-		float maxX = bigAssBoundEnd.GetMax().x;
+		Bound firstEyeBound = new Bound(fullEyesObjects[0]);
+		Bound lastEyeBound = new Bound(fullEyesObjects[fullEyesObjects.Length - 1]);
+		float minX = firstEyeBound.GetMin().x;
+		float maxX = lastEyeBound.GetMax().x;
 
 		float totalEyesArea = maxX - minX;
 
@@ -322,7 +322,7 @@ public partial class HeadInterpreter : MonoBehaviour
 		// If every eye collapses to zero width, totalEyesArea is 0 and this divides by zero.
 		float localScale = 1 - extremeEyesArea / totalEyesArea;
 
-		float[] bigAssBounds = new float[nEyesTransforms];
+		float[] shrinkWidths = new float[nEyesTransforms];
 		for (int j = 0 ; j < nEyesTransforms ; j++)
 		{
 			Bound bound = new Bound(fullEyesObjects[j]);
@@ -330,7 +330,7 @@ public partial class HeadInterpreter : MonoBehaviour
 
 			// This stores the width each eye lost to scaling. The switch below uses it to move the
 			// eyes back toward each other and close the gaps that scaling opened.
-			bigAssBounds[j] = (1 - localScale) * bound.GetSize().x;
+			shrinkWidths[j] = (1 - localScale) * bound.GetSize().x;
 
 			fullEyesObjects[j].transform.localScale = new Vector3(prevScale.x * localScale, prevScale.y * localScale, prevScale.z);
 		}
@@ -338,7 +338,7 @@ public partial class HeadInterpreter : MonoBehaviour
 		switch (nEyesTransforms)
 		{
 			case 2:
-				float center = 0.5f * (bigAssBounds[0] + bigAssBounds[1]);
+				float center = 0.5f * (shrinkWidths[0] + shrinkWidths[1]);
 				// These Translate calls have no Space argument, so they move along the eye's local
 				// X. The rotation is still identity at this point, so local and world X agree.
 				fullEyesObjects[0].transform.Translate(0.5f * center, 0, 0);
@@ -346,23 +346,23 @@ public partial class HeadInterpreter : MonoBehaviour
 
 				break;
 			case 3:
-				center = 0.5f * (bigAssBounds[0] + bigAssBounds[1]);
+				center = 0.5f * (shrinkWidths[0] + shrinkWidths[1]);
 				fullEyesObjects[0].transform.Translate(center, 0, 0);
 
-				center = 0.5f * (bigAssBounds[1] + bigAssBounds[2]);
+				center = 0.5f * (shrinkWidths[1] + shrinkWidths[2]);
 				fullEyesObjects[2].transform.Translate(-center, 0, 0);
 				break;
 			case 4:
 				// In the four-eye case, each middle eye takes half of the inner pair's mean
 				// shrink. Each outer eye also takes its own pair's mean shrink on top of that.
-				float middleCenter = 0.5f * (0.5f * (bigAssBounds[1] + bigAssBounds[2]));
+				float middleCenter = 0.5f * (0.5f * (shrinkWidths[1] + shrinkWidths[2]));
 				fullEyesObjects[1].transform.Translate(middleCenter, 0, 0, Space.World);
 				fullEyesObjects[2].transform.Translate(-middleCenter, 0, 0, Space.World);
 
-				float globalLeftCenter = middleCenter + 0.5f * (bigAssBounds[0] + bigAssBounds[1]);
+				float globalLeftCenter = middleCenter + 0.5f * (shrinkWidths[0] + shrinkWidths[1]);
 				fullEyesObjects[0].transform.Translate(globalLeftCenter, 0, 0, Space.World);
 
-				float globalRightCenter = middleCenter + 0.5f * (bigAssBounds[2] + bigAssBounds[3]);
+				float globalRightCenter = middleCenter + 0.5f * (shrinkWidths[2] + shrinkWidths[3]);
 				fullEyesObjects[3].transform.Translate(-globalRightCenter, 0, 0, Space.World);
 
 				break;
@@ -650,13 +650,13 @@ public partial class HeadInterpreter : MonoBehaviour
 
 				// The averaged ScaleY is bucketed into 0, 1 or 2 at the 0.3 and 0.6 thresholds.
 				// This feeds both the mouth index and the teeth Y scale.
-				int eye1i = scaleYAccumulator < 0.3f ? 0 : scaleYAccumulator < 0.6f ? 1 : 2;
+				int mouthHeightIndex = scaleYAccumulator < 0.3f ? 0 : scaleYAccumulator < 0.6f ? 1 : 2;
 				// m_isHeadSquare is set by DoFace, which must run before this point.
 				int headCase = m_isHeadSquare ? 1 : 0;
-				int bunabunu = roundCount > lineCount ? 0 : 1;
+				int roundOrStraight = roundCount > lineCount ? 0 : 1;
 
 				// horrible approach
-				int mouthTypeIndex = 4 * eye1i + 2 * headCase + bunabunu;
+				int mouthTypeIndex = 4 * mouthHeightIndex + 2 * headCase + roundOrStraight;
 
 				for (int childIndex = 0; childIndex < head.childCount; childIndex ++)
 				{
@@ -709,18 +709,18 @@ public partial class HeadInterpreter : MonoBehaviour
 
 						// An even number of Mouth leads picks one row of teeth, and an odd number
 						// picks two.
-						bool isEarItem = numberOfLeadsMouth % 2 == 0 ? true : false;
+						bool oneRowTeeth = numberOfLeadsMouth % 2 == 0 ? true : false;
 
-						float scaleLogY = eye1i == 0 ? 0.3f : eye1i == 1 ? 0.6f : 1.0f;
+						float scaleLogY = mouthHeightIndex == 0 ? 0.3f : mouthHeightIndex == 1 ? 0.6f : 1.0f;
 
 						// Teeth index = 8 times the square-head flag, plus 4 times
 						// round-or-straight, plus nSegments, which stays inside its block of 4.
-						int tIndex = 8 * headCase + bunabunu * 4 + nSegments;
+						int tIndex = 8 * headCase + roundOrStraight * 4 + nSegments;
 
 						GameObject teethGO;
 						Transform teeth;
 
-						if (isEarItem)
+						if (oneRowTeeth)
 						{
 							teethGO = (GameObject) Instantiate(m_oneRowTeeth[tIndex]);
 							teeth = teethGO.transform;
@@ -777,8 +777,8 @@ public partial class HeadInterpreter : MonoBehaviour
 			}
 		}
 
-		GameObject substance = new GameObject("Head Translation");
-		headObject.transform.parent = substance.transform;
+		GameObject headTranslation = new GameObject("Head Translation");
+		headObject.transform.parent = headTranslation.transform;
 		Bound boundG = new Bound(headObject);
 		
 		// This converts the world size into the head's local units. The head is then shifted down
@@ -786,7 +786,7 @@ public partial class HeadInterpreter : MonoBehaviour
 		Vector3 extents = headObject.transform.InverseTransformPoint(boundG.GetSize() + headObject.transform.position);
 		headObject.transform.localPosition = new Vector3(0, extents.y * -0.5f, 0);
 
-		newObject = substance;
+		newObject = headTranslation;
 	}
 
 	/// <summary>
@@ -958,9 +958,9 @@ public partial class HeadInterpreter : MonoBehaviour
 
 		MorphShape previous = null;
 
-		float noEars = 0;
-		float yeah = 0;
-		float yeah2 = 0;
+		float squareWeight = 0;
+		float sphereWeight = 0;
+		float triangleWeight = 0;
 		float scaleX = 1;
 		float scaleY = 1;
 		float offsetX = 0;
@@ -971,7 +971,7 @@ public partial class HeadInterpreter : MonoBehaviour
 		{
 			if (firstTime)
 			{
-				noEars = yeah = yeah2 = 0;
+				squareWeight = sphereWeight = triangleWeight = 0;
 				scaleX = scaleY = 1;
 				offsetX = offsetY = 0;
 				nStacks = 0;
@@ -982,13 +982,13 @@ public partial class HeadInterpreter : MonoBehaviour
 			switch (modifiers[j].m_type.m_name)
 			{
 				case "Sphere":
-					yeah += modifiers[j].GetValue(0);
+					sphereWeight += modifiers[j].GetValue(0);
 					break;
 				case "Square":
-					noEars += modifiers[j].GetValue(0);
+					squareWeight += modifiers[j].GetValue(0);
 					break;
 				case "Triangle":
-					yeah2 += modifiers[j].GetValue(0);
+					triangleWeight += modifiers[j].GetValue(0);
 					break;
 				case "ScaleX":
 					scaleX *= 1.5f * modifiers[j].GetValue(0) + 0.5f;
@@ -1011,8 +1011,8 @@ public partial class HeadInterpreter : MonoBehaviour
 			{
 				// If there is no shape weight at all, the shape falls back to a sphere so that the
 				// weights can be normalised.
-				if (noEars + yeah + yeah2 == 0)
-					yeah = 1;
+				if (squareWeight + sphereWeight + triangleWeight == 0)
+					sphereWeight = 1;
 					
 				GameObject sphere = new GameObject("Ear");
 				MorphShape morphedShape = sphere.AddComponent<MorphShape>();
@@ -1023,11 +1023,11 @@ public partial class HeadInterpreter : MonoBehaviour
 				}
 
 				morphedShape.m_originalShapes[0].m_shape = m_earSegSquare;
-				morphedShape.m_originalShapes[0].m_weight = noEars;
+				morphedShape.m_originalShapes[0].m_weight = squareWeight;
 				morphedShape.m_originalShapes[1].m_shape = m_earSegSphere;
-				morphedShape.m_originalShapes[1].m_weight = yeah;
+				morphedShape.m_originalShapes[1].m_weight = sphereWeight;
 				morphedShape.m_originalShapes[2].m_shape = m_earSegTriangle;
-				morphedShape.m_originalShapes[2].m_weight = yeah2;
+				morphedShape.m_originalShapes[2].m_weight = triangleWeight;
 
 				morphedShape.NormalizeWeights();
 				morphedShape.RecalculateMesh();
@@ -1240,10 +1240,10 @@ public partial class HeadInterpreter : MonoBehaviour
 	/// <returns>True if it was some bad deformation in there</returns>
 	bool DoEye(List<Node> modifiers, GameObject eyeObject)
 	{
-		float noEyes = 0;
-		float yeah = 0;
-		float yeah2 = 0;
-		int leadCount = 0;
+		float squareWeight = 0;
+		float sphereWeight = 0;
+		float triangleWeight = 0;
+		int segmentCount = 0;
 		
 		bool fuckingNothingInThere = (modifiers.Count == 0);
 
@@ -1254,24 +1254,24 @@ public partial class HeadInterpreter : MonoBehaviour
 			switch (modifier.m_type.m_name)
 			{
 				case "Sphere":
-					yeah += modifier.GetValue(0);
+					sphereWeight += modifier.GetValue(0);
 					break;
 				case "Square":
-					noEyes += modifier.GetValue(0);
+					squareWeight += modifier.GetValue(0);
 					break;
 				case "Triangle":
-					yeah2 += modifier.GetValue(0);
+					triangleWeight += modifier.GetValue(0);
 					break;
 				case "Segment":
-					leadCount ++;
+					segmentCount ++;
 					break;
 			}
 		}
 
 		// With neither Sphere nor Square weight, the eye falls back to a sphere, so the two
 		// weights never both stay at 0.
-		if (noEyes + yeah <= 0)
-			yeah = 1;
+		if (squareWeight + sphereWeight <= 0)
+			sphereWeight = 1;
 		
 		GameObject eyeBall = new GameObject("Eye");
 		eyeBall.transform.parent = eyeObject.transform;
@@ -1283,7 +1283,7 @@ public partial class HeadInterpreter : MonoBehaviour
 		eyeBall.transform.localPosition = Vector3.zero;
 		
 		MorphShape morphedShape = fullEye.AddComponent<MorphShape>();
-		GetMorphedShape(m_EyesTypeA, new float[] {yeah, noEyes}, morphedShape);
+		GetMorphedShape(m_EyesTypeA, new float[] {sphereWeight, squareWeight}, morphedShape);
 		
 		Bound bb = new Bound(fullEye);
 		// The bound is taken before rotating, so the depth offset below uses the unrotated height.
@@ -1293,7 +1293,7 @@ public partial class HeadInterpreter : MonoBehaviour
 		
 		// The return value tells DoPupil to stretch the pupil in depth. It is true when there are
 		// Segments or no modifiers, and it also adds an outer ring.
-		if (leadCount > 0 || fuckingNothingInThere)
+		if (segmentCount > 0 || fuckingNothingInThere)
 		{
             fullEye.transform.localPosition = new Vector3(0, 0, -0.4f * bb.GetSize().y);
 
@@ -1302,7 +1302,7 @@ public partial class HeadInterpreter : MonoBehaviour
 			eyeBorder.transform.Rotate(0,0,180, Space.Self);
 			morphedShape = eyeBorder.AddComponent<MorphShape>();
 			
-			GetMorphedShape(m_EyesTypeB, new float[] {yeah, noEyes}, morphedShape);
+			GetMorphedShape(m_EyesTypeB, new float[] {sphereWeight, squareWeight}, morphedShape);
 			
 			ApplyMaterial2(eyeBorder, m_eyeOutsideMaterial);
 
@@ -1322,8 +1322,8 @@ public partial class HeadInterpreter : MonoBehaviour
 	/// <param name="doEmbossTrick">If the model is a Type A, and there's some crazy deformation, it should be used</param>
 	void DoPupil(List<Node> modifiers, GameObject eyeObject, bool doEmbossTrick)
 	{
-		float noeyes = 0;
-		float yeah = 0;
+		float squareWeight = 0;
+		float sphereWeight = 0;
 		float scale = 0;
 		
 		{
@@ -1334,10 +1334,10 @@ public partial class HeadInterpreter : MonoBehaviour
 				switch (modifier.m_type.m_name)
 				{
 					case "Sphere":
-						yeah += modifier.GetValue(0);
+						sphereWeight += modifier.GetValue(0);
 						break;
 					case "Square":
-						noeyes += modifier.GetValue(0);
+						squareWeight += modifier.GetValue(0);
 						break;
 					case "ScaleX":
 					case "ScaleY":
@@ -1347,12 +1347,12 @@ public partial class HeadInterpreter : MonoBehaviour
 			}
 		}
 		
-		if (noeyes + yeah == 0)
-			yeah = 1;
+		if (squareWeight + sphereWeight == 0)
+			sphereWeight = 1;
 		
 		GameObject pupil;
 		
-		if (yeah > noeyes)
+		if (sphereWeight > squareWeight)
 		{
 			pupil = (GameObject) Instantiate(m_pupils[0]);
 		}
