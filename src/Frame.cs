@@ -111,7 +111,7 @@ public class Frame : RobotPart
 				// dropped.
 				if (m_nodes.Count>0)
 				{
-					((GraphNode)m_nodes[m_nodes.Count-1]).m_modifiers.Add(newNode);
+					m_nodes[m_nodes.Count-1].m_modifiers.Add(newNode);
 				}
 				break;
 

@@ -47,8 +47,8 @@ public class FrameInterpreter : MonoBehaviour
 	/// </param>
 	public void Interpretation(Part part, out GameObject newObject)
 	{
-		Frame olga=(Frame)part;	
-		List<GraphNode> nodes=olga.m_nodes;
+		Frame frame=(Frame)part;	
+		List<GraphNode> nodes=frame.m_nodes;
 	
 		Interpretation(nodes,out newObject);
 	}
@@ -79,7 +79,7 @@ public class FrameInterpreter : MonoBehaviour
 		{
 			for (int i=0;i<nodes.Count;i++)
 			{
-				GraphNode gn = (GraphNode)nodes[i];
+				GraphNode gn = nodes[i];
 				if (gn.m_lead.m_type.m_name=="Torso")
 				{
 					DoTorso(gn.m_modifiers,robot, torsoCount,out torso); 
@@ -101,7 +101,7 @@ public class FrameInterpreter : MonoBehaviour
 		{
 			for (int i=0;i<nodes.Count;i++)
 			{
-				GraphNode gn = (GraphNode)nodes[i];
+				GraphNode gn = nodes[i];
 				if (gn.m_lead.m_type.m_name=="Neck")
 				{
 					DoNeck(gn.m_modifiers, robot, torso, out neck);	
@@ -121,7 +121,7 @@ public class FrameInterpreter : MonoBehaviour
 		{
 			for (int i=0;i<nodes.Count;i++)
 			{
-				GraphNode gn = (GraphNode)nodes[i];
+				GraphNode gn = nodes[i];
 				if (gn.m_lead.m_type.m_name=="Head")
 				{
 					DoHead(gn.m_modifiers,robot,neck);	
@@ -141,7 +141,7 @@ public class FrameInterpreter : MonoBehaviour
 		{
 			for (int i=0;i<nodes.Count;i++)
 			{
-				GraphNode gn = (GraphNode)nodes[i];
+				GraphNode gn = nodes[i];
 				if (gn.m_lead.m_type.m_name=="Arm")
 				{
 					DoArm(gn.m_modifiers, armCount, robot, torso); 
@@ -162,7 +162,7 @@ public class FrameInterpreter : MonoBehaviour
 		{
 			for (int i=0;i<nodes.Count;i++)
 			{
-				GraphNode gn = (GraphNode)nodes[i];
+				GraphNode gn = nodes[i];
 				if (gn.m_lead.m_type.m_name=="Leg")
 				{
 					this.DoLeg(gn.m_modifiers, robot, torso); 
@@ -238,11 +238,11 @@ public class FrameInterpreter : MonoBehaviour
 		
 		// This is the midpoint of the torso's top edge between FarTopLeft and the far-top-right
 		// corner, converted to world space.
-		Vector3 localPosition=torso.transform.TransformPoint(0.5f*(attachFTL+FTR));
+		Vector3 neckPosition=torso.transform.TransformPoint(0.5f*(attachFTL+FTR));
 		
 		// now simply transform the neck (specifically topBoundingOffset, taking centre offset into account
 		neckTransform.parent = robot.transform;		
-		neckTransform.position=localPosition;
+		neckTransform.position=neckPosition;
 		neckTransform.localScale=scale;		
 		// The translation is in the neck's own space, so it runs after the parent, position and
 		// scale are set.
@@ -664,11 +664,11 @@ public class FrameInterpreter : MonoBehaviour
 		api.m_aps.UpdateDictionary();
 		// The head is positioned at the neck's "Head" attach point in world space. This needs the
 		// neck to already be placed and scaled.
-		Vector3 localPosition = neck.transform.TransformPoint(api.m_aps.m_sortedAPs["Head"].m_offset);
+		Vector3 headPosition = neck.transform.TransformPoint(api.m_aps.m_sortedAPs["Head"].m_offset);
 		
 		// now simply transform the head (specifically topBoundingOffset, taking centre offset into account
 		headTransform.parent = robot.transform;
-		headTransform.position=localPosition;
+		headTransform.position=headPosition;
 		headTransform.localScale=scale;		
 		headTransform.Translate(-topBoundingOffset,Space.Self);
 	}

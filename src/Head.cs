@@ -162,7 +162,7 @@ public class Head : RobotPart
 				break;
 
 			default:
-				((GraphNode)m_nodes[m_nodes.Count-1]).m_modifiers.Add(newNode);
+				m_nodes[m_nodes.Count-1].m_modifiers.Add(newNode);
 				break;
 			}
 
