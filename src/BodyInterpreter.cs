@@ -140,7 +140,7 @@ public class BodyInterpreter : MonoBehaviour {
 		int numJointers = 0;
 		int numDivisions = 1;
 		float armScale  = 0f; //because we're talking about the arrangement and the scaling in more detail below
-		int numARMS = 0;
+		int armScaleCount = 0;
 		for(int i=0;i<nodes.Count;i++)
 		{
 			GraphNode node = nodes[i];
@@ -153,18 +153,18 @@ public class BodyInterpreter : MonoBehaviour {
 					if (node.m_modifiers[j].m_type.m_name == "ScaleXY")
 					{
 						armScale += node.m_modifiers[j].GetValue(0);
-						numARMS++;
+						armScaleCount++;
 					}
 				}
 			}
 		}
-		if (numARMS > 0)
-			armScale /= numARMS;
+		if (armScaleCount > 0)
+			armScale /= armScaleCount;
 
 		GameObject templateArm = null;
 
-		int numHand = RobotPart.GetNumberOfLeads(nodes,"HandX");
-		int numHix = RobotPart.GetNumberOfLeads(nodes,"HandY");
+		int numHandX = RobotPart.GetNumberOfLeads(nodes,"HandX");
+		int numHandY = RobotPart.GetNumberOfLeads(nodes,"HandY");
 
 		int numArmX = RobotPart.GetNumberOfLeads(nodes,"ArmX");
 		int numArmY = RobotPart.GetNumberOfLeads(nodes,"ArmY");
@@ -173,7 +173,7 @@ public class BodyInterpreter : MonoBehaviour {
 
 		int numJoints = RobotPart.GetNumberOfLeads(nodes,"Joint");
 
-		DoTemplateArm(numArmX,numArmY,numArmZ,numDivisions,numJoints,(numJointers>1),numHand,numHix,armScale,out templateArm);
+		DoTemplateArm(numArmX,numArmY,numArmZ,numDivisions,numJoints,(numJointers>1),numHandX,numHandY,armScale,out templateArm);
 		if (numArms == 0) // we will include a basic set of arms regardless (robots seem to benefit from having arms)
 		{ 
 			DoArm(new List<Node>(),0,robotObject,torso,templateArm);
@@ -251,13 +251,13 @@ public class BodyInterpreter : MonoBehaviour {
 		// BODY CENTRALISATION CODE BODY CENTRALISATION CODE BODY CENTRALISATION CODE BODY CENTRALISATION CODE 
 		containerGObject.transform.parent = newTopContainer.transform;
 		var boundary = new Bound(containerGObject);
-		var v2 = containerGObject.transform.InverseTransformPoint( boundary.GetMin() );
+		var localMin = containerGObject.transform.InverseTransformPoint( boundary.GetMin() );
 		// The size is offset by the container position before it goes through
 		// InverseTransformPoint, so the result is the extent in container space.
-		var swollenDist =  containerGObject.transform.InverseTransformPoint( boundary.GetSize() + containerGObject.transform.position );
+		var extents =  containerGObject.transform.InverseTransformPoint( boundary.GetSize() + containerGObject.transform.position );
 		// Lifts the body so its vertical middle sits at the origin of "Body Translation": minus
 		// the lowest point, minus half the height.
-		containerGObject.transform.localPosition = new Vector3(0,-v2.y-0.5f*swollenDist.y,0);
+		containerGObject.transform.localPosition = new Vector3(0,-localMin.y-0.5f*extents.y,0);
 		// BODY CENTRALISATION CODE BODY CENTRALISATION CODE BODY CENTRALISATION CODE BODY CENTRALISATION CODE 
 
 
@@ -276,18 +276,18 @@ public class BodyInterpreter : MonoBehaviour {
 		// degrees per joint.
 		float yaw = 66f/nDiv;
 		armX %= 5;
-		// Each of armX, armY and armZ folds mod 5 to 0..2 (0,1,2,2,1) so mX = 3*armX+armY stays
+		// Each of armX, armY and armZ folds mod 5 to 0..2 (0,1,2,2,1) so rodIndex = 3*armX+armY stays
 		// within 0..8.
 		armX = armX<3?armX:(5-armX);
 		armY %= 5;
 		armY = armY<3?armY:(5-armY);
 		armZ %= 5;
 		armZ = armZ<3?armZ:(5-armZ);
-		int mX = 3*armX+armY;
+		int rodIndex = 3*armX+armY;
 		// Front joints are indexed by armX only (0..2); side joints use 3*armZ+armX (0..8), so the
 		// side joint array needs at least 9 entries and the front one at least 3.
-		int mZ = front?armX:(3*armZ+armX);
-		GameObject[] part = ((armZ==0)?m_rodsLow:((armZ==1)?m_rodsMedium:m_rodsHigh));
+		int jointIndex = front?armX:(3*armZ+armX);
+		GameObject[] rods = ((armZ==0)?m_rodsLow:((armZ==1)?m_rodsMedium:m_rodsHigh));
 		GameObject[] jointParts = (front?m_jointFront:m_jointSide);
 		
 		GameObject armObject = new GameObject("Interpreted Arm");
@@ -296,7 +296,7 @@ public class BodyInterpreter : MonoBehaviour {
 		Vector3 offset = Vector3.zero;
 		for (int i=0; i<nDiv;i++)
 		{
-			GameObject rod = (GameObject)Instantiate(part[mX]);
+			GameObject rod = (GameObject)Instantiate(rods[rodIndex]);
 			rod.name = "Arm";
 			var rodT = rod.transform;
 			rodT.parent = attachedRod;
@@ -310,7 +310,7 @@ public class BodyInterpreter : MonoBehaviour {
 				rodT.localEulerAngles = new Vector3(0,0,yaw);
 			}
 			
-			GameObject nuJoint = (GameObject)Instantiate(jointParts[mZ]);
+			GameObject nuJoint = (GameObject)Instantiate(jointParts[jointIndex]);
 			var nuTransform = nuJoint.transform;
 			nuTransform.parent = rodT;
 			nuTransform.localPosition = Vector3.zero;
@@ -446,17 +446,17 @@ public class BodyInterpreter : MonoBehaviour {
 	{
 		// get the parameters from the thingy encoding
 		float scaleXY = 0f;
-		float num = 0f;
+		float scaleCount = 0f;
 		for (int i=0; i< modifiers.Count; i++)
 		{
 			if (modifiers[i].m_type.m_name == "ScaleXY")
 			{
 				scaleXY += modifiers[i].GetValue(0);
-				num++;
+				scaleCount++;
 			}
 		}
-		if (num > 0)
-			scaleXY /= num;
+		if (scaleCount > 0)
+			scaleXY /= scaleCount;
 
 
 		// Only the neck height stretches: a ScaleXY mean of 0.5 gives a Y scale of 3.
@@ -499,17 +499,17 @@ public class BodyInterpreter : MonoBehaviour {
 	{
 		
 		float scaleXY = 0f;
-		float num = 0f;
+		float scaleCount = 0f;
 		for (int i=0; i< modifiers.Count; i++)
 		{
 			if (modifiers[i].m_type.m_name == "ScaleXY")
 			{
 				scaleXY += modifiers[i].GetValue(0);
-				num++;
+				scaleCount++;
 			}
 		}
-		if (num > 0)
-			scaleXY /= num;
+		if (scaleCount > 0)
+			scaleXY /= scaleCount;
 
 		float scaleHeight = 1f+scaleXY;
 		//find attachment points of torso
@@ -570,17 +570,17 @@ public class BodyInterpreter : MonoBehaviour {
 	{
 		// get the parameters from the thingy encoding
 		float scaleXY = 0f;
-		float num = 0f;
+		float scaleCount = 0f;
 		for (int i=0; i< modifiers.Count; i++)
 		{
 			if (modifiers[i].m_type.m_name == "ScaleXY")
 			{
 				scaleXY += modifiers[i].GetValue(0);
-				num++;
+				scaleCount++;
 			}
 		}
-		if (num > 0)
-			scaleXY /= num;
+		if (scaleCount > 0)
+			scaleXY /= scaleCount;
 
 		// Arm rods scale from 0.7 (ScaleXY mean 0) to 1.1 (mean 1).
 		float scaleHeight = 0.7f+0.4f*scaleXY;
@@ -640,34 +640,34 @@ public class BodyInterpreter : MonoBehaviour {
 			//for left arm
 			Vector3 leftArmPos = torso.transform.TransformPoint(torso.transform.InverseTransformPoint(0.7f*leftTorsoMid + 0.3f*rightTorsoMid));
 			Vector3 rightArmPos = torso.transform.TransformPoint(torso.transform.InverseTransformPoint(0.7f*rightTorsoMid2 + 0.3f*leftTorsoMid2));
-			Transform legT = ((GameObject)Instantiate(templateArm)).transform;
-			legT.name = "LeftArm";
-			legT.parent = robot.transform;
-			legT.position = leftArmPos;
-			Transform child = legT.FindChild("Arm");
-			Transform hand = legT.FindChild("Hand");
+			Transform armT = ((GameObject)Instantiate(templateArm)).transform;
+			armT.name = "LeftArm";
+			armT.parent = robot.transform;
+			armT.position = leftArmPos;
+			Transform child = armT.FindChild("Arm");
+			Transform hand = armT.FindChild("Hand");
 			//THE ARMS MUST BE PARENT OBJECTS, NOT CHILDREN OF THE TEMPLATE SINCE THIS IS LATER DELETED
 			Vector3 oldHandPos = child.InverseTransformPoint(hand.position);
 			child.localScale = new Vector3(scaleHeight,scaleHeight,scaleHeight);
 			hand.position = child.TransformPoint(oldHandPos);
 			
 			//for right arm
-			legT = ((GameObject)Instantiate(templateArm)).transform;
-			legT.name = "RightArm";
-			legT.parent = robot.transform;
-			legT.position = rightArmPos;
-			child = legT.FindChild("Arm");
-			hand = legT.FindChild("Hand");
+			armT = ((GameObject)Instantiate(templateArm)).transform;
+			armT.name = "RightArm";
+			armT.parent = robot.transform;
+			armT.position = rightArmPos;
+			child = armT.FindChild("Arm");
+			hand = armT.FindChild("Hand");
 			oldHandPos = child.InverseTransformPoint(hand.position);
 			child.localScale = new Vector3(scaleHeight,scaleHeight,scaleHeight);
 			hand.position = child.TransformPoint(oldHandPos);
 			
 			// The right arm is the left arm turned half round and mirrored on Z so that it points
 			// outward from the other side.
-			legT.localEulerAngles = new Vector3(0,180,0);
-			var newSca = legT.localScale;
-			newSca.z *= -1;
-			legT.localScale = newSca;
+			armT.localEulerAngles = new Vector3(0,180,0);
+			var mirroredScale = armT.localScale;
+			mirroredScale.z *= -1;
+			armT.localScale = mirroredScale;
 			break;
 
 			
@@ -675,31 +675,31 @@ public class BodyInterpreter : MonoBehaviour {
 			//for left arm
 			Vector3 leftArmPos4 = torso.transform.TransformPoint(torso.transform.InverseTransformPoint(0.7f*leftTorsoMid + 0.3f*rightTorsoMid));
 			Vector3 rightArmPos4 = torso.transform.TransformPoint(torso.transform.InverseTransformPoint(0.7f*rightTorsoMid2 + 0.3f*leftTorsoMid2));
-			legT = ((GameObject)Instantiate(templateArm)).transform;
-			legT.name = "LeftArm";
-			legT.parent = robot.transform;
-			legT.position = leftArmPos4;
-			child = legT.FindChild("Arm");
-			hand = legT.FindChild("Hand");
+			armT = ((GameObject)Instantiate(templateArm)).transform;
+			armT.name = "LeftArm";
+			armT.parent = robot.transform;
+			armT.position = leftArmPos4;
+			child = armT.FindChild("Arm");
+			hand = armT.FindChild("Hand");
 			oldHandPos = child.InverseTransformPoint(hand.position);
 			child.localScale = new Vector3(scaleHeight,scaleHeight,scaleHeight);
 			hand.position = child.TransformPoint(oldHandPos);
 			
 			//for right arm
-			legT = ((GameObject)Instantiate(templateArm)).transform;
-			legT.name = "RightArm";
-			legT.parent = robot.transform;
-			legT.position = rightArmPos4;
-			child = legT.FindChild("Arm");
-			hand = legT.FindChild("Hand");
+			armT = ((GameObject)Instantiate(templateArm)).transform;
+			armT.name = "RightArm";
+			armT.parent = robot.transform;
+			armT.position = rightArmPos4;
+			child = armT.FindChild("Arm");
+			hand = armT.FindChild("Hand");
 			oldHandPos = child.InverseTransformPoint(hand.position);
 			child.localScale = new Vector3(scaleHeight,scaleHeight,scaleHeight);
 			hand.position = child.TransformPoint(oldHandPos);
 			
-			legT.localEulerAngles = new Vector3(0,180,0);
-			var scaDude = legT.localScale;
-			scaDude.z *= -1;
-			legT.localScale = scaDude;
+			armT.localEulerAngles = new Vector3(0,180,0);
+			var frontMirroredScale = armT.localScale;
+			frontMirroredScale.z *= -1;
+			armT.localScale = frontMirroredScale;
 			break;
 			
 		case ARMPOSE.AP_4_CLASSIC:
@@ -707,62 +707,62 @@ public class BodyInterpreter : MonoBehaviour {
 			float divMag = 0.75f;
 			Vector3 leftArmPos5 = torso.transform.TransformPoint(torso.transform.InverseTransformPoint(divMag*leftTorsoMid + (1-divMag)*rightTorsoMid));
 			Vector3 rightArmPos5 = torso.transform.TransformPoint(torso.transform.InverseTransformPoint(divMag*rightTorsoMid2 + (1-divMag)*leftTorsoMid2));
-			legT = ((GameObject)Instantiate(templateArm)).transform;
-			legT.name = "LeftArm";
-			legT.parent = robot.transform;
-			legT.position = leftArmPos5;
-			legT.localEulerAngles = new Vector3(45,0,-25);
-			child = legT.FindChild("Arm");
-			hand = legT.FindChild("Hand");
+			armT = ((GameObject)Instantiate(templateArm)).transform;
+			armT.name = "LeftArm";
+			armT.parent = robot.transform;
+			armT.position = leftArmPos5;
+			armT.localEulerAngles = new Vector3(45,0,-25);
+			child = armT.FindChild("Arm");
+			hand = armT.FindChild("Hand");
 			oldHandPos = child.InverseTransformPoint(hand.position);
 			child.localScale = new Vector3(scaleHeight,scaleHeight,scaleHeight);
 			hand.position = child.TransformPoint(oldHandPos);
 			
 			//for right arm
-			legT = ((GameObject)Instantiate(templateArm)).transform;
-			legT.name = "RightArm";
-			legT.parent = robot.transform;
-			legT.position = rightArmPos5;
-			child = legT.FindChild("Arm");
-			hand = legT.FindChild("Hand");
+			armT = ((GameObject)Instantiate(templateArm)).transform;
+			armT.name = "RightArm";
+			armT.parent = robot.transform;
+			armT.position = rightArmPos5;
+			child = armT.FindChild("Arm");
+			hand = armT.FindChild("Hand");
 			oldHandPos = child.InverseTransformPoint(hand.position);
 			child.localScale = new Vector3(scaleHeight,scaleHeight,scaleHeight);
 			hand.position = child.TransformPoint(oldHandPos);
 			
-			legT.localEulerAngles = new Vector3(-45,180,-25);
-			var scaDudeP = legT.localScale;
-			scaDudeP.z *= -1;
-			legT.localScale = scaDudeP;
+			armT.localEulerAngles = new Vector3(-45,180,-25);
+			var firstPairMirroredScale = armT.localScale;
+			firstPairMirroredScale.z *= -1;
+			armT.localScale = firstPairMirroredScale;
 			
 			divMag = 0.5f;
 			leftArmPos5 = torso.transform.TransformPoint(torso.transform.InverseTransformPoint(divMag*leftTorsoMid + (1-divMag)*rightTorsoMid));
 			rightArmPos5 = torso.transform.TransformPoint(torso.transform.InverseTransformPoint(divMag*rightTorsoMid2 + (1-divMag)*leftTorsoMid2));
-			legT = ((GameObject)Instantiate(templateArm)).transform;
-			legT.name = "LeftArm";
-			legT.parent = robot.transform;
-			legT.position = leftArmPos5;
-			legT.localEulerAngles = new Vector3(15,0,20);
-			child = legT.FindChild("Arm");
-			hand = legT.FindChild("Hand");
+			armT = ((GameObject)Instantiate(templateArm)).transform;
+			armT.name = "LeftArm";
+			armT.parent = robot.transform;
+			armT.position = leftArmPos5;
+			armT.localEulerAngles = new Vector3(15,0,20);
+			child = armT.FindChild("Arm");
+			hand = armT.FindChild("Hand");
 			oldHandPos = child.InverseTransformPoint(hand.position);
 			child.localScale = new Vector3(scaleHeight,scaleHeight,scaleHeight);
 			hand.position = child.TransformPoint(oldHandPos);
 			
 			//for right arm
-			legT = ((GameObject)Instantiate(templateArm)).transform;
-			legT.name = "RightArm";
-			legT.parent = robot.transform;
-			legT.position = rightArmPos5;
-			child = legT.FindChild("Arm");
-			hand = legT.FindChild("Hand");
+			armT = ((GameObject)Instantiate(templateArm)).transform;
+			armT.name = "RightArm";
+			armT.parent = robot.transform;
+			armT.position = rightArmPos5;
+			child = armT.FindChild("Arm");
+			hand = armT.FindChild("Hand");
 			oldHandPos = child.InverseTransformPoint(hand.position);
 			child.localScale = new Vector3(scaleHeight,scaleHeight,scaleHeight);
 			hand.position = child.TransformPoint(oldHandPos);
 			
-			legT.localEulerAngles = new Vector3(-15,180,20);
-			var scaD = legT.localScale;
-			scaD.z *= -1;
-			legT.localScale = scaD;
+			armT.localEulerAngles = new Vector3(-15,180,20);
+			var secondPairMirroredScale = armT.localScale;
+			secondPairMirroredScale.z *= -1;
+			armT.localScale = secondPairMirroredScale;
 			break;
 
 		case ARMPOSE.AP_6_CLASSIC:
@@ -776,17 +776,17 @@ public class BodyInterpreter : MonoBehaviour {
 
 		//Get the scaling parameters
 		float scaleXY = 0f;
-		float num = 0f;
+		float scaleCount = 0f;
 		for (int i=0; i< modifiers.Count; i++)
 		{
 			if (modifiers[i].m_type.m_name == "ScaleXY")
 			{
 				scaleXY += modifiers[i].GetValue(0);
-				num++;
+				scaleCount++;
 			}
 		}
-		if (num > 0)
-			scaleXY /= num;
+		if (scaleCount > 0)
+			scaleXY /= scaleCount;
 
 		float scaleHead = 1f + scaleXY;
 		Vector3 scale = new Vector3(scaleHead,scaleHead,scaleHead);
@@ -822,22 +822,21 @@ public class BodyInterpreter : MonoBehaviour {
 	{
 		// get the parameters from the thingy encoding
 		float scaleXY = 0f;
-		float num = 0f;
+		float scaleCount = 0f;
 		for (int i=0; i< modifiers.Count; i++)
 		{
-			string nam = modifiers[i].m_type.m_name;
-			if (nam == "ScaleXY")
+			if (modifiers[i].m_type.m_name == "ScaleXY")
 			{
 				scaleXY += modifiers[i].GetValue(0);
-				num++;
+				scaleCount++;
 			}
 			else
 			{
 				//Ignore
 			}
 		}
-		if (num > 0)
-			scaleXY /= num;
+		if (scaleCount > 0)
+			scaleXY /= scaleCount;
 	
 
 		
