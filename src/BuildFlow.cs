@@ -202,17 +202,17 @@ public class BuildFlow : MonoBehaviour
                     PlayerPrefs.SetString("PopupMessageBomb", "True"); 
                     var popup = Instantiate(Resources.Load("PopupMessage")) as GameObject;
                     GameObject backgroundPopup = GameObject.Find("Background");
-                    Transform partContainer   = popup.transform;
-                    partContainer.parent      = backgroundPopup.transform;
-                    partContainer.localPosition = new Vector3(partContainer.localPosition.x, partContainer.localPosition.y, 0);
+                    Transform popupTransform  = popup.transform;
+                    popupTransform.parent     = backgroundPopup.transform;
+                    popupTransform.localPosition = new Vector3(popupTransform.localPosition.x, popupTransform.localPosition.y, 0);
 
                     // ChildContainers for modify information
-                    GameObject popTitle        = partContainer.FindChild("Title").gameObject;
-                    GameObject popSprite       = partContainer.FindChild("Sprite").gameObject;
-                    GameObject popInfoMessage  = partContainer.FindChild("InfoMessage").gameObject;
-                    GameObject popMedalMessage = partContainer.FindChild("MedalMessage").gameObject;
-                    GameObject medalName       = partContainer.FindChild("MedalName").gameObject;
-                    GameObject popButton       = partContainer.FindChild("Buttonpopup").gameObject;
+                    GameObject popTitle        = popupTransform.FindChild("Title").gameObject;
+                    GameObject popSprite       = popupTransform.FindChild("Sprite").gameObject;
+                    GameObject popInfoMessage  = popupTransform.FindChild("InfoMessage").gameObject;
+                    GameObject popMedalMessage = popupTransform.FindChild("MedalMessage").gameObject;
+                    GameObject medalName       = popupTransform.FindChild("MedalName").gameObject;
+                    GameObject popButton       = popupTransform.FindChild("Buttonpopup").gameObject;
                     popButton.GetComponentInChildren<FlowScreen>().nextScreen = FlowScreen.MenuScreen.ClosePopup;
 
                     // Add Smart localize to all labels
@@ -434,9 +434,9 @@ public class BuildFlow : MonoBehaviour
 
     public void stepEightAnimations(){
 		//activate Create Button
-		GameObject CreateRobot = GameObject.Find("MenuContainer");
+		GameObject menuContainer = GameObject.Find("MenuContainer");
 
-		CreateRobot.transform.FindChild("AssembleButton").gameObject.SetActive(true);
+		menuContainer.transform.FindChild("AssembleButton").gameObject.SetActive(true);
 		
 
         //render(group) fluff,textbox y hand
@@ -659,22 +659,22 @@ public class BuildFlow : MonoBehaviour
     }
     
     private void CalculatePartsPosition() {
-        float initPos = -2.1f;
-        float lastPos = -1.0f - 3.1f;
+        float tutorialStartX = -2.1f;
+        float normalStartX = -1.0f - 3.1f;
         // Rows start at -2.1 (tutorial) or -4.1, step by 2, and wrap once x passes 3.9. That gives
         // rows of 4 (-2.1..3.9) or 5 (-4.1..3.9). For example, the tutorial fills y 1.25 and then
         // -0.7.
-        var auxPos    = m_isTutorial ? initPos : lastPos;
+        var xPos = m_isTutorial ? tutorialStartX : normalStartX;
         float yPos = 1.25f;
 
         for(int i = 0; i < transform.childCount; i++){
-            if(auxPos > 3.9f){
-                auxPos = m_isTutorial ? initPos : lastPos;
+            if(xPos > 3.9f){
+                xPos = m_isTutorial ? tutorialStartX : normalStartX;
                 yPos = m_isTutorial ? -0.7f : -1.25f;
             }
 
-            m_partContainerPositions[i] = new Vector2(auxPos, yPos);
-            auxPos += 2;
+            m_partContainerPositions[i] = new Vector2(xPos, yPos);
+            xPos += 2;
         }
     }
 }

@@ -136,8 +136,7 @@ public class PartPopulation : Population {
 		Part ancestor = m_objects[0];
 		//insert new parts to population
 		for (int k = 0; k < regenNum; ++k) {
-			Part def = ancestor.CreateNew();
-			AddObject(def);
+			AddObject(ancestor.CreateNew());
 		}
 
 		//Mutation Stage for safeParts
@@ -449,16 +448,16 @@ public abstract class Population {
 	public double CrossoverRate {
 		get { return m_crossoverRate; }
 		// Clamped to 0.1..1.0, so a rate below 0.1 becomes 0.1.
-		set { m_crossoverRate = Math.Max(0.1, Math.Min(1.0, (double)value)); }
+		set { m_crossoverRate = Math.Max(0.1, Math.Min(1.0, value)); }
 	}
 	public double MutationRate {
 		get { return m_mutationRate; }
-		set { m_mutationRate = Math.Max(0.1, Math.Min(1.0, (double)value)); }
+		set { m_mutationRate = Math.Max(0.1, Math.Min(1.0, value)); }
 	}
 	public double RandomSelectionPortion {
 		get { return m_randomSelectionPortion; }
 		// Clamped to 0.0..0.9.
-		set { m_randomSelectionPortion = Math.Max(0.0, Math.Min(0.9, (double)value)); }
+		set { m_randomSelectionPortion = Math.Max(0.0, Math.Min(0.9, value)); }
 	}
 	public static double OnePointRatio {
 		set { GEPChromosome.m_oneToTwoPointRatio = value; }
