@@ -68,9 +68,9 @@ public class AnimationManager : MonoBehaviour {
 		Animation ani = idle.GetComponent<Animation>();
 		// Picks a random clip index from 0 up to the clip count minus one and plays the clip named
 		// like "idle_head 0" plus that index.
-		int aux = Random.Range(0,ani.GetClipCount());
+		int clipIndex = Random.Range(0,ani.GetClipCount());
 		ani.playAutomatically = false;
-		ani.Play(name+" 0"+(aux).ToString());
+		ani.Play(name+" 0"+clipIndex.ToString());
 	}
 	
 	void StartAnimations() {
@@ -121,8 +121,7 @@ public class AnimationManager : MonoBehaviour {
 		// In RobotView the torso's rotation moves to the idle object, so the animation starts from
 		// the pose the torso already had.
 		if(Application.loadedLevelName=="RobotView") {
-			Quaternion aux = m_torso.transform.localRotation;
-			m_idleTorso.transform.localRotation = aux;
+			m_idleTorso.transform.localRotation = m_torso.transform.localRotation;
 			m_torso.transform.localRotation = Quaternion.identity;
 		}
 		

@@ -76,8 +76,7 @@ public class Body : RobotPart{
 	
 	public override Part CreateNew()
 	{
-		Body b = new Body(m_numberOfGenes);
-		return b;
+		return new Body(m_numberOfGenes);
 	}
 	
 	public override Part Clone()

@@ -108,7 +108,7 @@ public class Capsule : MonoBehaviour {
 		// bottom hemisphere (81 for 8 and 8).
 		int topVerts = CalculateVertIdx(m_segments+1, m_rings);
 		// The bottom hemisphere starts at its equator and ends at its pole.
-		float offset00 = Mathf.PI/2;
+		float equatorOffset = Mathf.PI/2;
 		
 		
 		
@@ -116,8 +116,8 @@ public class Capsule : MonoBehaviour {
 		{
 			
 			
-			float _r0 = m_radio2 * Mathf.Sin( ring * _deltaRingAngle + offset00 );
-            float _y0 = m_radio2 * Mathf.Cos( ring * _deltaRingAngle + offset00 );
+			float _r0 = m_radio2 * Mathf.Sin( ring * _deltaRingAngle + equatorOffset );
+            float _y0 = m_radio2 * Mathf.Cos( ring * _deltaRingAngle + equatorOffset );
 			
 			// generate the group of segments for the current ring
             for( int seg = 0; seg <= m_segments; seg++ )
@@ -191,14 +191,14 @@ public class Capsule : MonoBehaviour {
 		
 		Transform lt = gameObject.transform;
 		
-		Bounds localBounds = new Bounds(lt.TransformPoint(Vector3.zero),Vector3.zero);
+		Bounds worldBounds = new Bounds(lt.TransformPoint(Vector3.zero),Vector3.zero);
 		
 		for(int i=0; i<m_vertices.Length; i++)
 		{
-			localBounds.Encapsulate(lt.TransformPoint(m_vertices[i]));
+			worldBounds.Encapsulate(lt.TransformPoint(m_vertices[i]));
 		}
 
-		return localBounds;
+		return worldBounds;
 		
 	}
 	

@@ -94,13 +94,13 @@ public class Extruder : MonoBehaviour
 		m_points = new Vector3[m_segments + 1];
 
 		// The path set by ChangePath, else a trefoil knot.
-		ParametricCurve tmp = m_path != null ? m_path : new ParametricTrefoilKnot(m_pathScale);
+		ParametricCurve curve = m_path != null ? m_path : new ParametricTrefoilKnot(m_pathScale);
 
 		float paramInc = 1.0f / m_segments;
 		float param = 0.0f;
 
 		for (int i = 0; i <= m_segments; i++) {
-			m_points[i] = tmp.GetPoint (param);
+			m_points[i] = curve.GetPoint (param);
 			param += paramInc;
 			// Clamps float drift so the last sample sits at parameter exactly 1.
 			if (param > 1.0f) param = 1.0f;
@@ -205,8 +205,8 @@ public class Extruder : MonoBehaviour
 		
 		// Checking twists for closed loop to spread the accumulated rotation along the path
 		if (m_closedLoop == true && m_noTwist == true) {
-			Vector3 tmpV = rotations [m_points.Length - 1] * crossVector;
-			float angle = Mathf.Acos (Vector3.Dot (tmpV, crossVector));
+			Vector3 lastCrossVector = rotations [m_points.Length - 1] * crossVector;
+			float angle = Mathf.Acos (Vector3.Dot (lastCrossVector, crossVector));
 			totalTwists = Mathf.Rad2Deg * angle / m_points.Length;
 		}
 
@@ -339,11 +339,11 @@ public class Extruder : MonoBehaviour
 						  + m[0,2]*(m[1,0]*m[2,1] - m[1,1]*m[2,0]);
 		float inverseDeterminant = 1.0f / determinant;
 		
-		Vector3 tmp1 = new Vector3(
+		Vector3 inverseColumn0 = new Vector3(
 			inverseDeterminant*(m[1,1]*m[2,2]-m[1,2]*m[2,1]),
             inverseDeterminant*(m[1,2]*m[2,0]-m[1,0]*m[2,2]),
             inverseDeterminant*(m[1,0]*m[2,1]-m[1,1]*m[2,0]));
-		Vector3 tmp2 = new Vector3(
+		Vector3 inverseColumn1 = new Vector3(
             inverseDeterminant*(m[0,2]*m[2,1]-m[0,1]*m[2,2]),
             inverseDeterminant*(m[0,0]*m[2,2]-m[0,2]*m[2,0]),
             inverseDeterminant*(m[0,1]*m[2,0]-m[0,0]*m[2,1]));
@@ -351,7 +351,7 @@ public class Extruder : MonoBehaviour
 		Vector3[] returnVector = new Vector3[originalPoints.Length];
 		
 		for (int i = 0; i < returnVector.Length; i++)
-			returnVector [i] = originalPoints [i].x * tmp1 + originalPoints [i].y * tmp2;
+			returnVector [i] = originalPoints [i].x * inverseColumn0 + originalPoints [i].y * inverseColumn1;
 
         return returnVector;
 	}

@@ -107,9 +107,7 @@ public class Head : RobotPart
 	/// </summary>
 	public override Part CreateNew()
 	{
-		Part nuarm = new Head(m_numberOfGenes);
-		
-		return nuarm;
+		return new Head(m_numberOfGenes);
 	}
 	
 	/// <summary> spawns a clone part

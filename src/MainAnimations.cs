@@ -206,9 +206,9 @@ public class MainAnimations : MonoBehaviour
     /// </summary>
     void activateContainersLabels()
     {
-        (GameObject.Find("LearnLabel").GetComponent<UILabel> () as UILabel).enabled = true;
-        (GameObject.Find("BuildLabel").GetComponent<UILabel> () as UILabel).enabled = true;
-        (GameObject.Find("CollectLabel").GetComponent<UILabel> () as UILabel).enabled = true;
+        GameObject.Find("LearnLabel").GetComponent<UILabel> ().enabled = true;
+        GameObject.Find("BuildLabel").GetComponent<UILabel> ().enabled = true;
+        GameObject.Find("CollectLabel").GetComponent<UILabel> ().enabled = true;
     }
 
     /// <summary>

@@ -29,7 +29,7 @@ public class MedalsSystem : MonoBehaviour
    /// <param name="numberMedal">Number medal.</param>
    public static void PopupMessage(string name, int numberMedal)
     {
-        GameObject stage = null;
+        GameObject background = null;
         GameObject popupMessage = null;
         // Only one popup at a time. A call made while one is showing does nothing, and its medal
         // is not saved.
@@ -41,13 +41,13 @@ public class MedalsSystem : MonoBehaviour
             // exist.
             if (GameObject.Find("FakeBackground") != null)
             {
-                stage = GameObject.Find("FakeBackground");
+                background = GameObject.Find("FakeBackground");
             }
             else
             {
-                stage = GameObject.Find("Background");
+                background = GameObject.Find("Background");
             }
-            popupMessage.transform.parent = stage.transform;
+            popupMessage.transform.parent = background.transform;
             // Keeps the prefab's x and y and forces z to 0.
             popupMessage.transform.localPosition = new Vector3(popupMessage.transform.localPosition.x, popupMessage.transform.localPosition.y, 0f);
 

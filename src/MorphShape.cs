@@ -159,7 +159,7 @@ public class MorphShape : MonoBehaviour
                 totalWeights = 1.0f / totalWeights;
 
                 // Rotations used for quaternions
-                Quaternion invQuaternion = Quaternion.identity;
+                Quaternion blendedQuaternion = Quaternion.identity;
                 Quaternion refQuaternion = Quaternion.identity;
                 bool firstPoint = true;
 
@@ -167,15 +167,15 @@ public class MorphShape : MonoBehaviour
 				{
 					if (temp[j].m_aps.Has (tempAP.m_name))
 					{
-						AttachPoint todo = temp [j].m_aps.Get (tempAP.m_name);
+						AttachPoint shapeAP = temp [j].m_aps.Get (tempAP.m_name);
 
 						// Offsets are weighted sums of world positions, so they average only when
 						// the weights sum to 1.
-						tempAP.m_offset += temp [j].m_shape.transform.TransformPoint (todo.m_offset) * temp [j].m_weight;
+						tempAP.m_offset += temp [j].m_shape.transform.TransformPoint (shapeAP.m_offset) * temp [j].m_weight;
 
                         Quaternion otherQuaternion = Quaternion.identity;
 
-                        otherQuaternion.eulerAngles = todo.m_localDirection;
+                        otherQuaternion.eulerAngles = shapeAP.m_localDirection;
 
                         otherQuaternion = temp[j].m_shape.transform.rotation * otherQuaternion;
 
@@ -186,7 +186,7 @@ public class MorphShape : MonoBehaviour
                         if (firstPoint)
                         {
                             refQuaternion = otherQuaternion;
-                            invQuaternion.Set(otherQuaternion.x * f, otherQuaternion.y * f, otherQuaternion.z * f, otherQuaternion.w * f);
+                            blendedQuaternion.Set(otherQuaternion.x * f, otherQuaternion.y * f, otherQuaternion.z * f, otherQuaternion.w * f);
                             firstPoint = false;
                         }
                         else
@@ -196,10 +196,10 @@ public class MorphShape : MonoBehaviour
                             if (!AreQuaternionsClose(otherQuaternion, refQuaternion))
                                 otherQuaternion = InverseSignQuaternion(otherQuaternion);
 
-                            invQuaternion.x += otherQuaternion.x * f;
-                            invQuaternion.y += otherQuaternion.y * f;
-                            invQuaternion.z += otherQuaternion.z * f;
-                            invQuaternion.w += otherQuaternion.w * f;
+                            blendedQuaternion.x += otherQuaternion.x * f;
+                            blendedQuaternion.y += otherQuaternion.y * f;
+                            blendedQuaternion.z += otherQuaternion.z * f;
+                            blendedQuaternion.w += otherQuaternion.w * f;
                         }
 
 
@@ -216,7 +216,7 @@ public class MorphShape : MonoBehaviour
                 {
                     // The summed components are renormalised into a unit rotation, an approximate
                     // blend that holds well for nearby rotations.
-                    tempAP.m_localDirection = NormalizeQuaternion(invQuaternion.x, invQuaternion.y, invQuaternion.z, invQuaternion.w).eulerAngles;
+                    tempAP.m_localDirection = NormalizeQuaternion(blendedQuaternion.x, blendedQuaternion.y, blendedQuaternion.z, blendedQuaternion.w).eulerAngles;
                     points.Add(tempAP);
                 }
 			}
@@ -300,17 +300,17 @@ public class MorphShape : MonoBehaviour
 						{
 							MeshFilter filter = GetMeshFilter(m_originalShapes[i].m_shape);
 							
-							Mesh tmp = filter.sharedMesh;
-							Transform my_tt = filter.transform;
+							Mesh shapeMesh = filter.sharedMesh;
+							Transform shapeTransform = filter.transform;
 							
 							float w = m_originalShapes[i].m_weight;
 							
-							Vector3[] tt = tmp.vertices;
+							Vector3[] shapeVertices = shapeMesh.vertices;
 							
 							for (int j = 0; j < m_vertices.Length; j++)
-								m_vertices [j] += my_tt.TransformPoint (tt [j]) * w;
+								m_vertices [j] += shapeTransform.TransformPoint (shapeVertices [j]) * w;
 
-							Vector2[] uvs = tmp.uv;
+							Vector2[] uvs = shapeMesh.uv;
 							
 							for (int j = 0; j < m_uvs.Length; j++)
 								m_uvs [j] += uvs [j] * w;

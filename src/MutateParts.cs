@@ -55,8 +55,7 @@ public class MutateParts : MonoBehaviour {
         if (m_numberMutation < 5)
         {
             GameObject bombs = GameObject.Find("Bombs");
-            int mut = PlayerPrefs.GetInt("bombs") - 1;
-            PlayerPrefs.SetInt("bombs", mut);
+            PlayerPrefs.SetInt("bombs", PlayerPrefs.GetInt("bombs") - 1);
             m_numberMutation++;
             // The button hides itself, so it cannot be clicked again until something reactivates
             // it.
