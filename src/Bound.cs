@@ -50,8 +50,8 @@ public class Bound
   {
     // Starts inverted so the first Extends sets both corners; with no points, GetSize returns
     // negative infinity.
-    m_min = Vector3.one * (float)float.MaxValue;
-    m_max = Vector3.one * (float)float.MinValue;
+    m_min = Vector3.one * float.MaxValue;
+    m_max = Vector3.one * float.MinValue;
   }
 
 

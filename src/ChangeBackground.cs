@@ -102,9 +102,9 @@ public class ChangeBackground : MonoBehaviour
         Transform bodyParent = transform.parent.parent;
         int childCount = bodyParent.childCount;
         for(int i = 0; i < childCount; i++){
-            Transform done = bodyParent.GetChild(i);
+            Transform tab = bodyParent.GetChild(i);
             // NGUI alpha is 0..1, so 255 simply gives full opacity.
-            done.GetComponent<UISprite>().alpha = 255;
+            tab.GetComponent<UISprite>().alpha = 255;
         }
 
         transform.parent.GetComponent<UISprite>().alpha = 0;

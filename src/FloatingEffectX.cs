@@ -14,10 +14,10 @@ public class FloatingEffectX : MonoBehaviour {
 	}
 	// Update is called once per frame
 	void Update () {
-		float posY = 2.0f*Mathf.PI*vel*Time.time * randVelMod+ randOffset;
+		float phase = 2.0f*Mathf.PI*vel*Time.time * randVelMod+ randOffset;
 
 		// Raising sin to the fifth power keeps the angle near 0 most of the time and swings
 		// briefly to ±40° at the peaks.
-		transform.localEulerAngles = new Vector3(0.0f, Mathf.Pow(Mathf.Sin(posY), 5.0f) *40.0f, 0.0f);
+		transform.localEulerAngles = new Vector3(0.0f, Mathf.Pow(Mathf.Sin(phase), 5.0f) *40.0f, 0.0f);
 	}
 }

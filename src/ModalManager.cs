@@ -65,12 +65,12 @@ public class ModalManager {
     public static IEnumerator openModalFailConnection()
     {
         Debug.Log(" fail antes ");
-        GameObject upload = GameObject.Find("FakeBackground");
-        upload.transform.FindChild("PopupMessage").gameObject.SetActive(true);
+        GameObject fakeBackground = GameObject.Find("FakeBackground");
+        fakeBackground.transform.FindChild("PopupMessage").gameObject.SetActive(true);
         // The alpha is set a frame after activation. transform.FindChild finds the child even
         // while it is inactive.
         yield return new WaitForSeconds(0.0f);
-        upload.transform.FindChild("PopupMessage").GetComponent<UIPanel>().alpha = 1.0f;
+        fakeBackground.transform.FindChild("PopupMessage").GetComponent<UIPanel>().alpha = 1.0f;
         Debug.Log(" fail despues ");
     }
 }

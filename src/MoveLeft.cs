@@ -25,7 +25,7 @@ public class MoveLeft : MonoBehaviour
 	void Start()
 	{
         // Moves once, over 1.5 seconds, to "to" in the parent's local space.
-        iTween.MoveTo(this.gameObject, iTween.Hash("time", (float)1.5, "position", to, "islocal", true));
+        iTween.MoveTo(this.gameObject, iTween.Hash("time", 1.5f, "position", to, "islocal", true));
 	}
 
 	#endregion

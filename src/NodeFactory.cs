@@ -27,16 +27,12 @@ public class NodeFactory
     {
         // Throws when the name was never registered.
         NodeType type = m_types[m_names[typeName]];
-        Node newNode = new Node(type);
-
-        return newNode;
+        return new Node(type);
     }
 
     public Node CreateNode(int id)
     {
-        Node newNode = new Node(m_types[id]);
-
-        return newNode;
+        return new Node(m_types[id]);
     }
 
     /// <summary>

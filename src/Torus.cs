@@ -37,13 +37,13 @@ public class Torus : MonoBehaviour {
 		int vertexCount = (m_segments+1) * m_sides;
 		// Two triangles per quad, one quad per segment and side; 8 by 8 gives 128 triangles
 		// and 384 indices.
-		int indexesCount = 2 * m_segments * m_sides;
+		int triangleCount = 2 * m_segments * m_sides;
 		// The index count is checked too, and the unserialized buffers may be missing after a reload.
-		if( m_vertices == null || m_vertices.Length != vertexCount || m_indexes == null || m_indexes.Length != 3 * indexesCount ) {
+		if( m_vertices == null || m_vertices.Length != vertexCount || m_indexes == null || m_indexes.Length != 3 * triangleCount ) {
 			m_vertices = new Vector3[ vertexCount ];
 			m_uvs = new Vector2[ vertexCount ];
 			m_normals = new Vector3[ vertexCount ];
-			m_indexes = new int[ 3 * indexesCount ];
+			m_indexes = new int[ 3 * triangleCount ];
 			// Clearing before the arrays are reassigned keeps the mesh from rejecting triangles
 			// that index past an old, shorter vertex array.
 			m_mesh.Clear();

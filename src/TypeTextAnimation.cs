@@ -54,8 +54,8 @@ public class TypeTextAnimation : MonoBehaviour {
 				
 		// Appends to whatever the label holds; a 20-character string takes about 2 s at 0.1 s per
 		// character.
-		foreach (char chartAnime in text) {
-			textLavel.text += chartAnime;
+		foreach (char character in text) {
+			textLavel.text += character;
 			yield return new WaitForSeconds(waitTime);
 		}
 	}

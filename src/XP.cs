@@ -23,16 +23,13 @@ public class XPManager
 	public static int GetTotalXP()
 	{
 		// GetInt returns 0 when the key is unset, so a new player starts at 0.
-		int totalexp = PlayerPrefs.GetInt("XP");
-		return totalexp;
+		return PlayerPrefs.GetInt("XP");
 	}
 	
 	// returns the XP needed to reach the next level
 	public static int XPToNextLevel()
 	{
-		int totalexp = GetTotalXP();
-		
-		return LevelCalculator.GetNextLevelXP(totalexp);
+		return LevelCalculator.GetNextLevelXP(GetTotalXP());
 	}
 	
 	// Adder functions
