@@ -46,13 +46,14 @@ public class Capsule : MonoBehaviour {
 		// 8 and 8 that is 2*9*9 = 162. The index count is checked too, since swapping rings and
 		// segments keeps the vertex count. Clearing stops old triangles from indexing past a
 		// shorter vertex array.
-		if(m_vertices == null || m_vertices.Length != 2*(m_rings+1)*(m_segments+1) || m_indexes.Length != 6*(2*m_rings*m_segments+m_segments))
+		// Six indices per quad: rings*segments quads per hemisphere plus a segments-wide band.
+		// For 8 and 8 that is 6*(128+8) = 816.
+		int indexCount = 6*(2*m_rings*m_segments+m_segments);
+		if(m_vertices == null || m_vertices.Length != 2*(m_rings+1)*(m_segments+1) || m_indexes.Length != indexCount)
 		{
 			
 			m_vertices = new Vector3[2*(m_rings+1)*(m_segments+1)];
-			// Six indices per quad: rings*segments quads per hemisphere plus a segments-wide band.
-			// For 8 and 8 that is 6*(128+8) = 816.
-			m_indexes = new int[6*(2*m_rings*m_segments+m_segments)];
+			m_indexes = new int[indexCount];
 			m_uvs = new Vector2[2*(m_rings+1)*(m_segments+1)];
 			m_normals = new Vector3[2*(m_rings+1)*(m_segments+1)];
 			m_mesh.Clear();

@@ -686,9 +686,7 @@ public partial class HeadInterpreter : MonoBehaviour
 						int nSegments = RobotPart.GetNumberOfModifiers(nodes[i1], "Segment");
 						// Segment counts above 3 clamp to 3. So nSegments is 0, 1, 2 or 3, and the
 						// teeth prefabs must have that many children per row.
-						if (nSegments > 5)
-							nSegments = 3;
-						else if (nSegments > 3)
+						if (nSegments > 3)
 							nSegments = 3;
 
 						float[] segmentAvailsArray = new float[nSegments];
